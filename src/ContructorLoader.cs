@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ContructorLoader : MonoBehaviour {
+
+    void Start()
+    {
+        BundleHolder bh = GetComponent<BundleHolder>();
+        bh.LoadDll();
+    }
+}

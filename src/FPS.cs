@@ -1,0 +1,34 @@
+/*
+ * Shows a smoothed frame time and frame rate in the top-left corner, in white text 4% of the
+ * screen height.
+ */
+using UnityEngine;
+
+public class FPS : MonoBehaviour
+{
+	private float deltaTime = 0.0f;
+	
+	// Update is called once per frame
+	void Update() 
+	{
+		// Each frame moves the average 10% toward the newest delta, so a jump from 16 ms to 33 ms
+		// shows about 17.7 ms after one frame.
+		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+	}
+	
+	// GUI drawing
+	void OnGUI()
+	{
+		int w = Screen.width, h = Screen.height;
+		GUIStyle style = new GUIStyle();
+		
+		Rect rect = new Rect(0, 0, w, h * 2 / 50);
+		style.alignment = TextAnchor.UpperLeft;
+		style.fontSize = h * 2 / 50;
+		style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+		float msec = deltaTime * 1000.0f;
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+		GUI.Label(rect, text, style);
+	}
+}
