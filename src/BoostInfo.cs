@@ -8,7 +8,8 @@ public class BoostInfo
     public enum BoostType {
         Selective,
         Random,
-        RandomChange
+        RandomChange,
+        Spell
     }
     public string description = string.Empty;
     public string name = string.Empty;

@@ -130,7 +130,7 @@ public class ConstructorToolsUI : MonoBehaviour
             buttonClose.InitButton(buttonClose.inactive, buttonClose.hover, buttonClose.locked, buttonClose.active, geometryRect2, depth, delegate
             {
                 Debug.Log(string.Format("[{0}][Draw]LoadScene(GameInfoKeeper.LastLocationName)", GetType().Name));
-                ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.LastLocationName);
+                ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
             });
             Rect geometryRect3 = new Rect(generalRect.xMin + generalRect.width * 0.09f, generalRect.yMin + generalRect.height * 0.024f, generalRect.height * 0.14f * 2f, generalRect.height * 0.14f);
             buttonSave.AllowOverrideData();

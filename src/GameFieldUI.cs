@@ -341,7 +341,7 @@ public class GameFieldUI : MonoBehaviour {
         manaProgressMask.pivot = new Vector2(0.5f, 1.5f - Mathf.Clamp01(progressMana));
 
         // hp / moves
-        float progressMoves = (GameManager.Instance.steps) / (float)GameInfoKeeper.CurrentlevelInfo.stepsPerLevel;
+        float progressMoves = (GameManager.Instance.steps) / (float)GameInfoKeeper.currentlevelInfo.stepsPerLevel;
         movesProgres = Mathf.Lerp(movesProgres, progressMoves, 0.05f);
         movesProgress.transform.GetComponent<Renderer>().material.SetFloat("_Cutoff", 1.003f - Mathf.Clamp01(movesProgres));
 

@@ -372,7 +372,7 @@ public class GameManager : MonoBehaviour
             StartCoroutine(selected.PlayReplacement());
             StartCoroutine(reqired.PlayReplacement());
             yield return new WaitForSeconds(0.25f);
-            fieldManager.SwapByBoost(symbolMatrixPosition, swapDirection);
+            fieldManager.SwapByBoost(symbolMatrixPosition, swapDirection, true);
             selected.transform.position = selected.targetPosition;
             reqired.transform.position = reqired.targetPosition;
             this.isWaitingForCellToSelect = false;

@@ -272,7 +272,7 @@ public class LocationUI : MonoBehaviour
 		// nothing.
 		switch(orientation)
 		{
-		case OrientationController.Orientations.landacape:
+		case OrientationController.Orientations.landscape:
 			{
 				backgroundRect = new Rect(0, 0, Screen.width, Screen.height);
 				

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MagicAcademy.Assets.Content.Scripts.System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -64,10 +65,10 @@ public class PopupEndOfGame : Popup {
         buttonClose.AllowOverrideData();
         buttonClose.SetEvent(()=> {
             if(isWin)
-                SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
             else {
                 PlayerInfoIO.mana = GameManager.Instance.mana;
-                SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
             }
         });
 
@@ -77,7 +78,7 @@ public class PopupEndOfGame : Popup {
 
             Rect levelNumberRect = new Rect(backgroundRect.xMax / 2f - backgroundRect.height * 0.057f, backgroundRect.yMin + backgroundRect.height * 0.09f, backgroundRect.height * 0.13f, backgroundRect.height * 0.05f);
             SpriteToRect.Convert(levelNumberRect, 2, levelNumber);
-            levelNumber.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.LevelComplete + " " + GameInfoKeeper.levelId;
+            levelNumber.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.LevelComplete + " " + GameInfoKeeper.LevelId;
 
             if (isWin) {
                 if (GameManager.Instance != null) {
@@ -205,7 +206,7 @@ public class PopupEndOfGame : Popup {
                 if (PlayerInfoIO.lives > 0) {
                     PlayerInfoIO.lives--;
                     PlayerInfoIO.mana = GameManager.Instance.mana;
-                    SceneManager.Instance.LoadScene("GameScene");
+                    ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
                 }
                 else {
                     UIManager.Instance.ShowPopup(UIManager.PopupType.LifeRequest);
@@ -218,14 +219,14 @@ public class PopupEndOfGame : Popup {
                 buttonContinue.AllowOverrideData();
                 buttonContinue.SetText(LanguageManager.clientLanguage.LevelCompleteContinue);
                 buttonContinue.InitButton(buttonContinue.inactive, buttonContinue.hover, buttonContinue.locked, buttonContinue.active, continueRect, 2, () => {
-                    if(GameInfoKeeper.isLastLevelOnLocation) {
-                        SceneManager.Instance.LoadScene("Lobby");
+                    if(GameInfoKeeper.IsLastLevelOnLocation) {
+                        ApplicationContainer.Instance.SceneManager.LoadScene("Lobby");
                     }
                     else {
-                        SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                        ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                     }
                 });
-                buttonContinue.transform.FindChild("arrowGreen").gameObject.SetActive(GameInfoKeeper.levelId == 1 && PlayerInfoIO.isLevelPassed(1)==false? true : false);
+                buttonContinue.transform.FindChild("arrowGreen").gameObject.SetActive(GameInfoKeeper.LevelId == 1 && PlayerInfoIO.IsLevelPassed(1)==false? true : false);
             }
             else {
                 Rect continueRect = new Rect(backgroundRect.xMax / 2f + backgroundRect.height * 0.035f, backgroundRect.yMin + backgroundRect.height * 0.675f, backgroundRect.height * 0.23f, backgroundRect.height * 0.077f);
@@ -234,7 +235,7 @@ public class PopupEndOfGame : Popup {
                 buttonClosePopup.InitButton(buttonClosePopup.inactive, buttonClosePopup.hover, buttonClosePopup.locked, buttonClosePopup.active, continueRect, 2, () => {
                     PlayerInfoIO.lives--;
                     PlayerInfoIO.mana = GameManager.Instance.mana;
-                    SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                    ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                 });
             }
 
@@ -447,14 +448,14 @@ public class PopupEndOfGame : Popup {
             buttonReplay.InitButton(buttonReplay.inactive, buttonReplay.hover, buttonReplay.locked, buttonReplay.active, replayRect, 2, () => {
                 PlayerInfoIO.lives--;
                 PlayerInfoIO.mana = GameManager.Instance.mana;
-                SceneManager.Instance.LoadScene("GameScene");
+                ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
             });
 
             if (isWin) {
                 Rect continueRect = new Rect(backgroundRect.xMin + backgroundRect.width * 0.4439f, backgroundRect.yMin + backgroundRect.height * 0.831f, backgroundRect.width * 0.2196f, backgroundRect.width * 0.0727f);
                 buttonContinue.AllowOverrideData();
                 buttonContinue.InitButton(buttonContinue.inactive, buttonContinue.hover, buttonContinue.locked, buttonContinue.active, continueRect, 2, () => {
-                    SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                    ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                 });
             }
             else {
@@ -463,7 +464,7 @@ public class PopupEndOfGame : Popup {
                 buttonClosePopup.InitButton(buttonClosePopup.inactive, buttonClosePopup.hover, buttonClosePopup.locked, buttonClosePopup.active, continueRect, 2, () => {
                     PlayerInfoIO.lives--;
                     PlayerInfoIO.mana = GameManager.Instance.mana;
-                    SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                    ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                 });
             }
             Rect lineHorizontalRect = new Rect(backgroundRect.xMin + backgroundRect.width * 0.778f, backgroundRect.yMin + backgroundRect.height * 0.7f, backgroundRect.width * 0.22f, backgroundRect.height * 0.002f);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MagicAcademy.Assets.Content.Scripts.System;
 
 public class PopupLifeRequest : Popup
 {
@@ -36,7 +37,7 @@ public class PopupLifeRequest : Popup
 		buttonClose.SetEvent (
 			delegate {
 				if (Application.loadedLevelName == "GameScene")
-					SceneManager.Instance.LoadScene (GameInfoKeeper.lastLocationName);
+					ApplicationContainer.Instance.SceneManager.LoadScene (GameInfoKeeper.lastLocationName);
 				else
 					gameObject.SetActive (false);
 			

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MagicAcademy.Assets.Content.Scripts.System;
 using UnityEngine.Analytics;
 
 public class PopupRunup : Popup
@@ -70,7 +71,7 @@ public class PopupRunup : Popup
     protected void Draw(OrientationController.Orientations orientation)
     {
         base.Draw(OrientationController.currentOrientation);
-        scoresAtCurrentLevel = PlayerInfoIO.GetPassedLevelStars(GameInfoKeeper.levelId);
+        scoresAtCurrentLevel = PlayerInfoIO.GetPassedLevelStars(GameInfoKeeper.LevelId);
 
         if (OrientationController.currentOrientation == OrientationController.Orientations.portrait)
         {
@@ -81,7 +82,7 @@ public class PopupRunup : Popup
             Rect levelNumberPosition = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.057f, backgroundRect.yMin + backgroundRect.height * 0.09f, backgroundRect.height * 0.13f, backgroundRect.height * 0.05f);
             SpriteToRect.Convert(levelNumberPosition, 2, levelNumber);
 
-            levelNumber.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.RunUpLevel + " " + GameInfoKeeper.levelId;
+            levelNumber.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.RunUpLevel + " " + GameInfoKeeper.LevelId;
 
             Rect star1Position = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.16f, backgroundRect.yMin + backgroundRect.height*0.126f, backgroundRect.height * 0.09f, backgroundRect.height*0.09f);
             Rect star2Position = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.0455f, backgroundRect.yMin + backgroundRect.height * 0.147f, backgroundRect.height * 0.09f, backgroundRect.height*0.09f);
@@ -205,9 +206,9 @@ public class PopupRunup : Popup
 
                 buttonScrols[i].AllowOverrideData();
 
-                if (GameInfoKeeper.selectedBoosts != null && GameInfoKeeper.selectedBoosts.Length > i)
+                if (GameInfoKeeper.SelectedBoosts != null && GameInfoKeeper.SelectedBoosts.Length > i)
                 {
-                    Sprite selectedIcon = buttonScrols[i].transform.GetComponent<IconController>().getSelectedIcon(GameInfoKeeper.selectedBoosts[i] - 1);
+                    Sprite selectedIcon = buttonScrols[i].transform.GetComponent<IconController>().getSelectedIcon(GameInfoKeeper.SelectedBoosts[i] - 1);
 
                     buttonScrols[i].AllowOverrideData();
                     buttonScrols[i].InitButton(selectedIcon, selectedIcon, selectedIcon, selectedIcon, buttonScrollPosition, 2, () =>
@@ -217,7 +218,7 @@ public class PopupRunup : Popup
                         SoundManager.Instance.PlayLibrarySoundTrack();
                     });
 
-                    if (i < GameInfoKeeper.selectedBoosts.Length)
+                    if (i < GameInfoKeeper.SelectedBoosts.Length)
                         buttonScrols[i].SetText("");
                 }
             }
@@ -232,8 +233,8 @@ public class PopupRunup : Popup
                 GameInfoKeeper.crystalPerLevelSpent = 0;
                 GameInfoKeeper.manaPerLevelSpent = 0;
                 GameInfoKeeper.stepsPerLevelSpent = 0;
-                GameInfoKeeper.attemptPerLevel = 0;
-                SceneManager.Instance.LoadScene("GameScene");
+                GameInfoKeeper.AttemptPerLevel = 0;
+                ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
             });
 
 
@@ -450,9 +451,9 @@ public class PopupRunup : Popup
 
                 buttonScrols[i].AllowOverrideData();
 
-                if (GameInfoKeeper.selectedBoosts != null && GameInfoKeeper.selectedBoosts.Length > i)
+                if (GameInfoKeeper.SelectedBoosts != null && GameInfoKeeper.SelectedBoosts.Length > i)
                 {
-                    Sprite selectedIcon = buttonScrols[i].transform.GetComponent<IconController>().getSelectedIcon(GameInfoKeeper.selectedBoosts[i] - 1);
+                    Sprite selectedIcon = buttonScrols[i].transform.GetComponent<IconController>().getSelectedIcon(GameInfoKeeper.SelectedBoosts[i] - 1);
 
                     buttonScrols[i].AllowOverrideData();
                     buttonScrols[i].InitButton(selectedIcon, selectedIcon, selectedIcon, selectedIcon, buttonScrollPosition, 2, () =>
@@ -462,7 +463,7 @@ public class PopupRunup : Popup
                         SoundManager.Instance.PlayLibrarySoundTrack();
                     });
 
-                    if (i < GameInfoKeeper.selectedBoosts.Length)
+                    if (i < GameInfoKeeper.SelectedBoosts.Length)
                         buttonScrols[i].SetText("");
                 }
             }
@@ -513,7 +514,7 @@ public class PopupRunup : Popup
             buttonPlay.AllowOverrideData();
             buttonPlay.InitButton(buttonPlay.inactive, buttonPlay.hover, buttonPlay.locked, buttonPlay.active, buttonPlayPosition, 2, () =>
             {
-                SceneManager.Instance.LoadScene("GameScene");
+                ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
             });
 
             //------------------------------------------

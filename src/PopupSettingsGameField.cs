@@ -1,4 +1,5 @@
 using UnityEngine;
+using MagicAcademy.Assets.Content.Scripts.System;
 using UnityEngine.SocialPlatforms;
 
 public class PopupSettingsGameField : Popup {
@@ -86,7 +87,7 @@ public class PopupSettingsGameField : Popup {
                 buttonsSettings[0].InitButton(buttonsSettings[0].inactive, buttonsSettings[0].hover, buttonsSettings[0].locked, buttonsSettings[0].active, rectButtonsSettings, 2f, (() => {
                     if (PlayerInfoIO.lives > 0) {
                         PlayerInfoIO.lives--;
-                        SceneManager.Instance.LoadScene("GameScene");
+                        ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
                     } else {
                         UIManager.Instance.ShowPopup(UIManager.PopupType.LifeRequest);
                     }
@@ -119,7 +120,7 @@ public class PopupSettingsGameField : Popup {
 
                     PlayerInfoIO.mana = GameManager.Instance.mana;
 
-                    SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                    ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                 }));
             }
 
@@ -161,7 +162,7 @@ public class PopupSettingsGameField : Popup {
                     buttonsSettings[0].InitButton(buttonsSettings[0].inactive, buttonsSettings[0].hover, buttonsSettings[0].locked, buttonsSettings[0].active, rectButtonsSettings, 2f, (() => {
                         if (PlayerInfoIO.lives > 0) {
                             PlayerInfoIO.lives--;
-                            SceneManager.Instance.LoadScene("GameScene");
+                            ApplicationContainer.Instance.SceneManager.LoadScene("GameScene");
                         } else {
                             UIManager.Instance.ShowPopup(UIManager.PopupType.LifeRequest);
                         }
@@ -191,7 +192,7 @@ public class PopupSettingsGameField : Popup {
 
                         PlayerInfoIO.mana = GameManager.Instance.mana;
 
-                        SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+                        ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
                     }));
                 }
 

@@ -176,31 +176,31 @@ public class ShopCoins : ShopWindow
 		{
 			buttonsBuy[0].SetEvent(()=>
 			{
-				PurchaseManager.Instance.PurchaseConsumable("test.crystals_20", currentItems[0].price, ()=>
+				PurchaseManager.Instance.PurchaseConsumable("test.crystals_20", currentItems[0].price, currentItems[0].value, ()=>
 					{PlayerInfoIO.coins += currentItems[0].value;});
 				Draw(OrientationController.currentOrientation);
 			});
 			buttonsBuy[1].SetEvent(()=>
 			{
-				PurchaseManager.Instance.PurchaseConsumable("test.crystals_50", currentItems[1].price, ()=>
+				PurchaseManager.Instance.PurchaseConsumable("test.crystals_50", currentItems[1].price, currentItems[1].value, ()=>
 					{PlayerInfoIO.coins += currentItems[1].value;});
 				Draw(OrientationController.currentOrientation);
 			});
 			buttonsBuy[2].SetEvent(()=>
 			{
-				PurchaseManager.Instance.PurchaseConsumable("test.crystals_200", currentItems[2].price, ()=>
+				PurchaseManager.Instance.PurchaseConsumable("test.crystals_200", currentItems[2].price, currentItems[2].value, ()=>
 					{PlayerInfoIO.coins += currentItems[2].value;});
 				Draw(OrientationController.currentOrientation);
 			});
 			buttonsBuy[3].SetEvent(()=>
 			{
-				PurchaseManager.Instance.PurchaseConsumable("test.crystals_500", currentItems[3].price, ()=>
+				PurchaseManager.Instance.PurchaseConsumable("test.crystals_500", currentItems[3].price, currentItems[3].value, ()=>
 					{PlayerInfoIO.coins += currentItems[3].value;});
 				Draw(OrientationController.currentOrientation);
 			});
 			buttonsBuy[4].SetEvent(()=>
 			{
-				PurchaseManager.Instance.PurchaseConsumable("test.crystals_1000", currentItems[4].price, ()=>
+				PurchaseManager.Instance.PurchaseConsumable("test.crystals_1000", currentItems[4].price, currentItems[4].value, ()=>
 					{PlayerInfoIO.coins += currentItems[4].value;});
 				Draw(OrientationController.currentOrientation);
 			});

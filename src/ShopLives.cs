@@ -1,4 +1,5 @@
 using UnityEngine;
+using MagicAcademy.Assets.Content.Scripts.System;
 
 public class ShopLives : ShopWindow 
 {
@@ -33,7 +34,7 @@ public class ShopLives : ShopWindow
 				}
 				else
 				{
-					SceneManager.Instance.LoadScene(GameInfoKeeper.lastLocationName);
+					ApplicationContainer.Instance.SceneManager.LoadScene(GameInfoKeeper.lastLocationName);
 				}
 			}
 			else

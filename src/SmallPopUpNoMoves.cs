@@ -31,13 +31,13 @@ public class SmallPopUpNoMoves : SmallPopup
                                         backgroundRect.yMin + backgroundRect.height * 0.08f,
                                         backgroundRect.height * 0.24f,
                                         backgroundRect.height * 0.24f);
-            SpriteToRect.Convert(_iconRect, BasicPopup.zOffset, icon);
+            SpriteToRect.Convert(_iconRect, SmallPopup.zOffset, icon);
 
             Rect _mesaggeTittleRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.17f,
                                             backgroundRect.yMin + backgroundRect.height * 0.36f,
                                             backgroundRect.height * 0.05f,
                                             backgroundRect.height * 0.02f);
-            SpriteToRect.Convert(_mesaggeTittleRect, BasicPopup.zOffset, mesaggeTittle);
+            SpriteToRect.Convert(_mesaggeTittleRect, SmallPopup.zOffset, mesaggeTittle);
             mesaggeTittle.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.NotEnoughMoves;
 
 
@@ -51,7 +51,7 @@ public class SmallPopUpNoMoves : SmallPopup
                                 buttonBuy.locked,
                                 buttonBuy.active,
                                 _buttonBuyRect,
-                                BasicPopup.zOffset,
+                                SmallPopup.zOffset,
                                 ()=> UIManager.Instance.ShowSmallPopup(UIManager.SmallPopupType.WorkInProgres));
 
             
@@ -63,7 +63,7 @@ public class SmallPopUpNoMoves : SmallPopup
                                         backgroundRect.yMin + backgroundRect.height * 0.58f,
                                         backgroundRect.height * 0.14f,
                                         backgroundRect.height * 0.125f);
-                SpriteToRect.Convert(_iconsRect, BasicPopup.zOffset, shopIcons[i]);
+                SpriteToRect.Convert(_iconsRect, SmallPopup.zOffset, shopIcons[i]);
             }
          }
         if (OrientationController.currentOrientation == OrientationController.Orientations.landscape)
@@ -72,13 +72,13 @@ public class SmallPopUpNoMoves : SmallPopup
                                         backgroundRect.yMin + backgroundRect.height * 0.071f,
                                         backgroundRect.width * 0.3137f,
                                         backgroundRect.width * 0.3127f);
-            SpriteToRect.Convert(_iconRect, BasicPopup.zOffset, icon);
+            SpriteToRect.Convert(_iconRect, SmallPopup.zOffset, icon);
 
             Rect _mesaggeTittleRect = new Rect(backgroundRect.xMax / 2 + backgroundRect.height * 0.07f,
                                             backgroundRect.yMin + backgroundRect.height * 0.4f,
                                             backgroundRect.height * 0.05f,
                                             backgroundRect.height * 0.02f);
-            SpriteToRect.Convert(_mesaggeTittleRect, BasicPopup.zOffset, mesaggeTittle);
+            SpriteToRect.Convert(_mesaggeTittleRect, SmallPopup.zOffset, mesaggeTittle);
 
 
 
@@ -92,7 +92,7 @@ public class SmallPopUpNoMoves : SmallPopup
                                 buttonBuy.locked,
                                 buttonBuy.active,
                                 _buttonBuyRect,
-                                BasicPopup.zOffset,
+                                SmallPopup.zOffset,
                                 () => UIManager.Instance.ShowSmallPopup(UIManager.SmallPopupType.WorkInProgres));
 
             
@@ -102,7 +102,7 @@ public class SmallPopUpNoMoves : SmallPopup
                                         backgroundRect.yMin + backgroundRect.height * 0.61f,
                                         backgroundRect.height * 0.146f,
                                         backgroundRect.height * 0.125f);
-                SpriteToRect.Convert(_iconsRect, BasicPopup.zOffset, shopIcons[i]);
+                SpriteToRect.Convert(_iconsRect, SmallPopup.zOffset, shopIcons[i]);
             }
         }
     }

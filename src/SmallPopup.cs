@@ -11,6 +11,12 @@ public class SmallPopup : MonoBehaviour
 
     public UIManager.SmallPopupType smallPopupType;
 
+    /// <summary>
+    /// Depth of a small popup's content, as SmallPopupNoMoney places its own: in front of the
+    /// background (0) and the close button (-1), behind the rune icons (-1.3).
+    /// </summary>
+    public const float zOffset = -1.2f;
+
     #endregion
 
     #region Methods

@@ -71,7 +71,7 @@ public class SmallPopupBoostInfo : SmallPopup
                                         backgroundRect.height * 0.275f,
                                         backgroundRect.height * 0.225f);
             boostIcon.sprite = boostIcon.GetComponent<IconController>().IconList[currentBoost];
-            SpriteToRect.Convert(_iconRect, BasicPopup.zOffset + 0.01f, boostIcon);
+            SpriteToRect.Convert(_iconRect, SmallPopup.zOffset + 0.01f, boostIcon);
 
             if (BoostManager.Instance != null)
             {
@@ -88,13 +88,13 @@ public class SmallPopupBoostInfo : SmallPopup
                                         backgroundRect.height * 0.47f,
                                         backgroundRect.height * 0.47f);
             descriptionPicture.sprite = descriptionPicture.GetComponent<IconController>().IconList[currentBoost];
-            SpriteToRect.Convert(_descriptionPictureRect, BasicPopup.zOffset + 0.01f, descriptionPicture);
+            SpriteToRect.Convert(_descriptionPictureRect, SmallPopup.zOffset + 0.01f, descriptionPicture);
 
             Rect _descriptionBackgroundRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.2f,
                                         backgroundRect.yMin + backgroundRect.height * 0.865f,
                                         backgroundRect.height * 0.54f,
                                         backgroundRect.height * 0.14f);
-            SpriteToRect.Convert(_descriptionBackgroundRect, BasicPopup.zOffset + 0.01f, descriptionBackground);
+            SpriteToRect.Convert(_descriptionBackgroundRect, SmallPopup.zOffset + 0.01f, descriptionBackground);
 
             if (BoostManager.Instance != null)
             {
@@ -145,7 +145,7 @@ public class SmallPopupBoostInfo : SmallPopup
                                         backgroundRect.width * 0.333f,
                                         backgroundRect.width * 0.26f);
             boostIcon.sprite = boostIcon.GetComponent<IconController>().IconList[currentBoost];
-            SpriteToRect.Convert(_iconRect, BasicPopup.zOffset + 0.01f, boostIcon);
+            SpriteToRect.Convert(_iconRect, SmallPopup.zOffset + 0.01f, boostIcon);
             if (BoostManager.Instance != null)
             {
                 boostIcon.transform.FindChild("label").GetComponent<TextMesh>().text = "" + boostsList[currentBoost].name;
@@ -160,13 +160,13 @@ public class SmallPopupBoostInfo : SmallPopup
                                        backgroundRect.height * 0.47f,
                                        backgroundRect.height * 0.47f);
             descriptionPicture.sprite = descriptionPicture.GetComponent<IconController>().IconList[currentBoost];
-            SpriteToRect.Convert(_descriptionPictureRect, BasicPopup.zOffset + 0.01f, descriptionPicture);
+            SpriteToRect.Convert(_descriptionPictureRect, SmallPopup.zOffset + 0.01f, descriptionPicture);
 
             Rect _descriptionBackgroundRect = new Rect(backgroundRect.xMax / 2 + backgroundRect.height * 0.0494f,
                                         backgroundRect.yMin + backgroundRect.height * 0.915f,
                                         backgroundRect.height * 0.54f,
                                         backgroundRect.height * 0.14f);
-            SpriteToRect.Convert(_descriptionBackgroundRect, BasicPopup.zOffset + 0.01f, descriptionBackground);
+            SpriteToRect.Convert(_descriptionBackgroundRect, SmallPopup.zOffset + 0.01f, descriptionBackground);
 
             if (BoostManager.Instance != null)
             {

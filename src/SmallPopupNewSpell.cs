@@ -39,21 +39,21 @@ public class SmallPopupNewSpell : SmallPopup
                                     backgroundRect.yMin + backgroundRect.height * 0.12f,
                                     backgroundRect.height * 0.62f,
                                     backgroundRect.height * 0.13f);
-            SpriteToRect.Convert(_titleRect, BasicPopup.zOffset, title);
+            SpriteToRect.Convert(_titleRect, SmallPopup.zOffset, title);
             title.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.NewBoost;
 
             Rect _spellNameRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.24f,
                                     backgroundRect.yMin + backgroundRect.height * 0.2f,
                                     backgroundRect.height * 0.62f,
                                     backgroundRect.height * 0.13f);
-            SpriteToRect.Convert(_spellNameRect, BasicPopup.zOffset + 0.01f, spellName);
+            SpriteToRect.Convert(_spellNameRect, SmallPopup.zOffset + 0.01f, spellName);
             
 
             Rect _spellIconRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.08f,
                                     backgroundRect.yMin + backgroundRect.height * 0.4f,
                                     backgroundRect.height * 0.3f,
                                     backgroundRect.height * 0.225f);
-            SpriteToRect.Convert(_spellIconRect, BasicPopup.zOffset + 0.01f, spellIcon);
+            SpriteToRect.Convert(_spellIconRect, SmallPopup.zOffset + 0.01f, spellIcon);
 
             Rect _requiredIconsRect = _spellIconRect;
 
@@ -88,7 +88,7 @@ public class SmallPopupNewSpell : SmallPopup
                                     buttonContinue.locked,
                                     buttonContinue.active,
                                     _buttonContinueRect,
-                                    BasicPopup.zOffset,
+                                    SmallPopup.zOffset,
                                     ()=>
                                     {   
                                         LocationManager.Instance.runLevelAction.Invoke();
@@ -114,21 +114,21 @@ public class SmallPopupNewSpell : SmallPopup
                                 backgroundRect.yMin + backgroundRect.height * 0.12f,
                                 backgroundRect.height * 0.62f,
                                 backgroundRect.height * 0.13f);
-        SpriteToRect.Convert(_titleRect, BasicPopup.zOffset, title);
+        SpriteToRect.Convert(_titleRect, SmallPopup.zOffset, title);
         title.transform.FindChild("label").GetComponent<TextMesh>().text = LanguageManager.clientLanguage.NewBoost;
 
         Rect _spellNameRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.24f,
                                 backgroundRect.yMin + backgroundRect.height * 0.2f,
                                 backgroundRect.height * 0.62f,
                                 backgroundRect.height * 0.13f);
-        SpriteToRect.Convert(_spellNameRect, BasicPopup.zOffset + 0.01f, spellName);
+        SpriteToRect.Convert(_spellNameRect, SmallPopup.zOffset + 0.01f, spellName);
 
 
         Rect _spellIconRect = new Rect(backgroundRect.xMax / 2 - backgroundRect.height * 0.08f,
                                 backgroundRect.yMin + backgroundRect.height * 0.4f,
                                 backgroundRect.height * 0.3f,
                                 backgroundRect.height * 0.225f);
-        SpriteToRect.Convert(_spellIconRect, BasicPopup.zOffset + 0.01f, spellIcon);
+        SpriteToRect.Convert(_spellIconRect, SmallPopup.zOffset + 0.01f, spellIcon);
 
         Rect _requiredIconsRect = _spellIconRect;
 
@@ -163,7 +163,7 @@ public class SmallPopupNewSpell : SmallPopup
                                 buttonContinue.locked,
                                 buttonContinue.active,
                                 _buttonContinueRect,
-                                BasicPopup.zOffset,
+                                SmallPopup.zOffset,
                                 () =>
                                 {
                                     LocationManager.Instance.runLevelAction.Invoke();

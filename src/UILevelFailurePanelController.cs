@@ -73,8 +73,8 @@ public class UILevelFailurePanelController : MonoBehaviour {
 		levelIconsObjects [indexOfLevelIcon].SetActive (true);
 
 
-		TaskInfo[] tasksPerLevel = GameInfoKeeper.CurrentlevelInfo.tasksPrelevel.ToArray ();
-		LevelInfo levelInfo = GameInfoKeeper.CurrentlevelInfo;
+		TaskInfo[] tasksPerLevel = GameInfoKeeper.currentlevelInfo.tasksPrelevel.ToArray ();
+		LevelInfo levelInfo = GameInfoKeeper.currentlevelInfo;
 		for (int i = 0; i < targetsObjects.Length; i++) {
 			// Target slots beyond the level's task count are hidden, so slot i always matches task
 			// i.

@@ -94,8 +94,8 @@ public class UILevelPanelController : MonoBehaviour
     public void InitPanel()
     {
         _endGame = false;
-        _targetTask = GameInfoKeeper.CurrentlevelInfo.tasksPrelevel.ToArray();
-        _currentLevelInfo = GameInfoKeeper.CurrentlevelInfo;
+        _targetTask = GameInfoKeeper.currentlevelInfo.tasksPrelevel.ToArray();
+        _currentLevelInfo = GameInfoKeeper.currentlevelInfo;
 
         progressBarImage.fillAmount = 0;
 

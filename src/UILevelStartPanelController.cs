@@ -68,13 +68,13 @@ public class UILevelStartPanelController : MonoBehaviour
 		// and 1 show levelIcon[0]; levelIcon must cover the largest returned value minus one.
 		levelIcon[currenttime].SetActive(true);
 
-		LevelInfo levelInfo =  GameInfoKeeper.CurrentlevelInfo;
+		LevelInfo levelInfo =  GameInfoKeeper.currentlevelInfo;
 		collectPoints.text = levelInfo.scoresRequired[0].ToString();
 		
 		InitSpellsBoost();
 		ResrtAllTargetIcons();
 		
-		TaskInfo[] _targetTask = GameInfoKeeper.CurrentlevelInfo.tasksPrelevel.ToArray();
+		TaskInfo[] _targetTask = GameInfoKeeper.currentlevelInfo.tasksPrelevel.ToArray();
 		for (int i = 0; i < targetIcons.Length;  i++)
 		{
 			// Only as many target slots as the level has tasks are shown; extra tasks beyond

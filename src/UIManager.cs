@@ -89,6 +89,86 @@ public class UIManager : MonoBehaviour {
         LanguageManager.Init();
     }
 
+    /// <summary>
+    /// Shows the window of this type and hides the other windows. The open popup or window it was
+    /// called from goes to currentPrevious, which the shown window keeps as its calledFrom.
+    /// </summary>
+    public void ShowWindow(WindowType windowType)
+    {
+        ShowWindow(windowType, getOpenedElementName());
+    }
+
+    public void ShowWindow(WindowType windowType, string calledFrom)
+    {
+        currentPrevious = calledFrom;
+        foreach (Window window in GetComponentsInChildren<Window>(true))
+        {
+            window.gameObject.SetActive(window.windowType == windowType);
+            if (window.windowType == windowType)
+            {
+                window.Draw();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shows the popup of this type over the windows and hides the other popups, noting where it
+    /// was called from as ShowWindow does.
+    /// </summary>
+    public void ShowPopup(PopupType popupType)
+    {
+        currentPrevious = getOpenedElementName();
+        foreach (Popup popup in GetComponentsInChildren<Popup>(true))
+        {
+            popup.gameObject.SetActive(popup.popupType == popupType);
+            if (popup.popupType == popupType)
+            {
+                popup.Draw();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shows the small popup of this type over whatever is open; currentPrevious stays.
+    /// </summary>
+    public void ShowSmallPopup(SmallPopupType smallPopupType)
+    {
+        foreach (SmallPopup smallPopup in GetComponentsInChildren<SmallPopup>(true))
+        {
+            smallPopup.gameObject.SetActive(smallPopup.smallPopupType == smallPopupType);
+            if (smallPopup.smallPopupType == smallPopupType)
+            {
+                smallPopup.Draw();
+            }
+        }
+    }
+
+    public void HideAllPopups()
+    {
+        foreach (Popup popup in GetComponentsInChildren<Popup>(true))
+        {
+            popup.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Name of the open popup, else of the open window, else empty.
+    /// </summary>
+    string getOpenedElementName()
+    {
+        Popup[] popups = GetComponentsInChildren<Popup>();
+        if (popups.Length > 0)
+        {
+            return popups[0].gameObject.name;
+        }
+        Window[] windows = GetComponentsInChildren<Window>();
+        if (windows.Length > 0)
+        {
+            return windows[0].gameObject.name;
+        }
+        return string.Empty;
+    }
+
     public void OpenPrevious(string _calledFrom, string _current)
     {
 

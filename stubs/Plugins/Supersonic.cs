@@ -1,0 +1,11 @@
+// Stand-in for the Supersonic ad SDK: there is no ad service here, so its agent does nothing.
+public static class Supersonic
+{
+    public static class Agent
+    {
+        public static void start() { }
+        public static void reportAppStarted() { }
+        public static void onPause() { }
+        public static void onResume() { }
+    }
+}
