@@ -17,19 +17,18 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames
 {
-    public class PlayGamesLocalUser : ILocalUser
-    {
-        public bool authenticated { get; private set; }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            if (callback != null) callback(false);
-        }
-    }
-
     public class PlayGamesPlatform : ISocialPlatform
     {
-        static PlayGamesClientConfiguration configuration;
+        sealed class LocalUser : ILocalUser
+        {
+            public bool authenticated { get { return false; } }
+
+            public void Authenticate(Action<bool> callback)
+            {
+                if (callback != null) callback(false);
+            }
+        }
+
         static PlayGamesPlatform instance;
 
         public static PlayGamesPlatform Instance
@@ -37,19 +36,15 @@ namespace GooglePlayGames
             get { return instance ?? (instance = new PlayGamesPlatform()); }
         }
 
-        readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
+        readonly ILocalUser user = new LocalUser();
 
         public ILocalUser localUser { get { return user; } }
 
-        public static void InitializeInstance(PlayGamesClientConfiguration config)
-        {
-            configuration = config;
-        }
+        public static void InitializeInstance(PlayGamesClientConfiguration config) { }
 
-        public static PlayGamesPlatform Activate()
+        public static void Activate()
         {
             Social.Active = Instance;
-            return Instance;
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)

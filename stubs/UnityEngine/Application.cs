@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage { Belarusian = 2, English = 10, Russian = 30, Ukrainian = 37, Unknown = 42 }
+    public enum SystemLanguage { Belarusian = 2, English = 10, Russian = 30, Ukrainian = 37 }
 
     public static class Application
     {

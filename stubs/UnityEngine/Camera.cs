@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         float? aspectValue;
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
+        internal float nearClipPlane = 0.3f;
         public DepthTextureMode depthTextureMode { get; set; }
         public float aspect { get { return aspectValue ?? (Screen.height == 0 ? 1f : (float)Screen.width / Screen.height); } set { aspectValue = value; } }
 

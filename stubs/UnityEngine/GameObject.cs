@@ -29,7 +29,7 @@ namespace UnityEngine
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value) { activeSelfValue = value; }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -38,12 +38,10 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+        internal Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
+        internal T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
             Collect(transform, includeInactive, found);
@@ -54,22 +52,6 @@ namespace UnityEngine
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             found.AddRange(t.gameObject.GetComponents<T>());
             foreach (var child in t.children) Collect(child, includeInactive, found);
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                var rootName = name.TrimStart('/').Split('/')[0];
-                var rest = name.TrimStart('/').Substring(rootName.Length).TrimStart('/');
-                foreach (var go in all.Where(g => g.transform.parent == null && g.name == rootName && g.activeInHierarchy))
-                {
-                    var t = rest.Length == 0 ? go.transform : go.transform.Find(rest);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
         internal void RemoveComponent(Component c)

@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         None = 0, Space = 32, Escape = 27,
         A = 97, J = 106, M = 109, P = 112, W = 119,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Mouse0 = 323
     }
 
     public static class Input
@@ -35,7 +35,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-        // Host side: press or release a key (mouse buttons are Mouse0..Mouse2); EndFrame clears the one-frame Down/Up state.
+        // Host side: press or release a key (mouse button i is KeyCode.Mouse0 + i); EndFrame clears the one-frame Down/Up state.
         public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
         public static void EndFrame() { down.Clear(); up.Clear(); }

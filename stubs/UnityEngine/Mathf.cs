@@ -6,9 +6,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = (float)(Math.PI / 180.0);
+        internal const float Deg2Rad = (float)(Math.PI / 180.0);
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
@@ -21,7 +20,6 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
         public static int RandomRange(int min, int max) { return Range(min, max); }
     }
 }

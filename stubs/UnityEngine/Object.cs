@@ -66,7 +66,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true; else if (target != null) target.dontDestroyOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var clone = Cloner.Clone(original, null);

@@ -39,6 +39,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
-        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
+        internal static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
     }
 }

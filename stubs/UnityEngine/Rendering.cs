@@ -13,8 +13,6 @@ namespace UnityEngine
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
@@ -57,8 +55,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
         public float mipMapBias { get; set; }
     }
 
@@ -87,12 +85,11 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
+        public Texture2D texture { get; private set; } = new Texture2D(0, 0);
+        internal Rect rect { get; private set; }
         internal Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public float pixelsPerUnit { get; private set; } = 100f;
+        internal float pixelsPerUnit = 100f;
 
-        public Sprite() { texture = new Texture2D(0, 0); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot };
@@ -104,7 +101,7 @@ namespace UnityEngine
         public Material material { get; set; } = new Material();
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
     public enum TextAlignment { Left, Center, Right }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 

@@ -9,15 +9,14 @@ namespace UnityEngine
         Transform parentValue;
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        internal Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
-        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+        internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             var pos = position; var rot = rotation; var scale = lossyScale;
@@ -32,7 +31,7 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
+        internal Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
 
         public Vector3 position
         {
@@ -46,14 +45,14 @@ namespace UnityEngine
             set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
         }
 
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             var s = lossyScale; var v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
 
-        public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
+        public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
 
         public Transform Find(string path)
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -32,7 +31,6 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return Volatile.Read(ref done) == 1; } }
         public string error { get { return isDone ? errorText : null; } }
         public byte[] bytes { get { return isDone ? body : new byte[0]; } }
