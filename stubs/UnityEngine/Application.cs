@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         static string dataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 
-        public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set { dataPath = value; } }
+        public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } internal set { dataPath = value; } }
         public static string version { get; set; } = "1.0";
         public static bool isEditor { get { return false; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -34,6 +34,12 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            return new Vector3((local.x / (orthographicSize * aspect) + 1f) / 2f * Screen.width, (local.y / orthographicSize + 1f) / 2f * Screen.height, local.z);
+        }
+
         public Ray ScreenPointToRay(Vector3 position)
         {
             return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)), transform.rotation * Vector3.forward);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's cloning behind Instantiate: copies a GameObject tree with its components and their serialized field values.
+// Stand-in for the Unity engine's cloning behind Instantiate: copies a GameObject tree with its components and their serialized field values; the caller then brings the clone to life.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,14 +27,18 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var clone = new GameObject(source.name) { tag = source.tag, layer = source.layer };
-            clone.SetActive(source.activeSelf);
+            var clone = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelfValue = source.activeSelf };
             map[source] = clone;
             Transform from = source.transform, to = clone.transform;
             to.localPosition = from.localPosition; to.localRotation = from.localRotation; to.localScale = from.localScale;
             map[from] = to;
             foreach (var c in source.components)
-                if (!(c is Transform)) map[c] = clone.AddComponent(c.GetType());
+                if (!(c is Transform))
+                {
+                    var copy = clone.AddComponent(c.GetType(), false);
+                    if (c is Behaviour) ((Behaviour)copy).enabledValue = ((Behaviour)c).enabledValue;
+                    map[c] = copy;
+                }
             foreach (var child in from.children)
                 CloneTree(child.gameObject, map).transform.SetParent(to, false);
             return clone;
@@ -48,13 +52,13 @@ namespace UnityEngine
                 bool engine = type.Assembly == typeof(Object).Assembly;
                 foreach (var f in type.GetFields(Fields))
                 {
-                    if (!engine && (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Serializable(f.FieldType))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !engine && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Serializable(f.FieldType))) continue;
                     f.SetValue(to, Copy(f.GetValue(from), f.FieldType, map, depth));
                 }
             }
         }
 
-        static bool Serializable(Type t)
+        internal static bool Serializable(Type t)
         {
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);

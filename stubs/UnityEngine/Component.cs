@@ -13,6 +13,11 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled { get; set; } = true;
+        internal bool enabledValue = true;
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set { if (enabledValue == value) return; enabledValue = value; var mb = this as MonoBehaviour; if (mb != null) mb.Refresh(); }
+        }
     }
 }

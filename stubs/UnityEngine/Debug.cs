@@ -7,5 +7,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        internal static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
 }

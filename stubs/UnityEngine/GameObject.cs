@@ -7,17 +7,21 @@ namespace UnityEngine
 {
     public sealed class GameObject : Object
     {
+        // The live objects of the loaded scenes; a prefab loaded by Resources (an asset) is not among them.
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
-        bool activeSelfValue = true;
+        internal readonly bool asset;
+        internal bool activeSelfValue = true;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
+        public GameObject(string name) : this(name, false) { }
+        internal GameObject(string name, bool asset)
         {
             this.name = name;
+            this.asset = asset;
             tag = "Untagged";
-            all.Add(this);
-            AddComponent(typeof(Transform));
+            if (!asset) all.Add(this);
+            AddComponent(typeof(Transform), false);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
@@ -27,16 +31,27 @@ namespace UnityEngine
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public void SetActive(bool value) { activeSelfValue = value; }
-
-        internal Component AddComponent(Type type)
+        public void SetActive(bool value)
         {
+            if (activeSelfValue == value) return;
+            activeSelfValue = value;
+            RefreshTree();
+        }
+
+        // A component added at run time ('born') comes alive at once; one added while a clone, prefab or scene is built waits for Birth.
+        internal Component AddComponent(Type type, bool born)
+        {
+            if (born)
+                foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                    if (GetComponent(r.requiredType) == null) AddComponent(r.requiredType, true);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            var mb = c as MonoBehaviour;
+            if (mb != null && born && !asset) { mb.born = true; mb.Refresh(); }
             return c;
         }
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T), true); }
 
         internal Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -54,19 +69,45 @@ namespace UnityEngine
             foreach (var child in t.children) Collect(child, includeInactive, found);
         }
 
+        // Brings a built tree to life: Awake and OnEnable for the scripts of its active objects, as Instantiate and a scene load do.
+        internal void Birth()
+        {
+            foreach (var mb in GetComponentsInChildren<MonoBehaviour>(true)) mb.born = true;
+            RefreshTree();
+        }
+
+        internal void RefreshTree()
+        {
+            foreach (var c in components.ToArray()) { var mb = c as MonoBehaviour; if (mb != null) mb.Refresh(); }
+            foreach (var child in transform.children.ToArray()) child.gameObject.RefreshTree();
+        }
+
         internal void RemoveComponent(Component c)
         {
-            c.destroyed = true;
+            Kill(c);
             components.Remove(c);
         }
 
+        // OnDisable and OnDestroy for the scripts of the tree, then the objects are gone.
         internal void Destroyed()
         {
+            foreach (var c in components.ToArray()) Kill(c);
             foreach (var child in transform.children.ToArray()) child.gameObject.Destroyed();
-            foreach (var c in components.ToArray()) c.destroyed = true;
             destroyed = true;
             if (transform.parent != null) transform.parent.children.Remove(transform);
             all.Remove(this);
+        }
+
+        static void Kill(Component c)
+        {
+            var mb = c as MonoBehaviour;
+            if (mb != null && !mb.destroyed)
+            {
+                if (mb.isOn) { mb.isOn = false; Player.Send(mb, "OnDisable"); }
+                if (mb.awoken) Player.Send(mb, "OnDestroy");
+                Player.Stop(mb, true);
+            }
+            c.destroyed = true;
         }
     }
 }

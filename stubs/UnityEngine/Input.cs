@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: mouse, key and touch state that the host sets each frame.
+// Stand-in for the Unity engine's Input: mouse, key and touch state that the host sets through Player.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,9 +23,9 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
-        public static Vector3 mousePosition { get; set; }
-        public static bool touchSupported { get; set; }
-        public static Touch[] touches { get; set; } = new Touch[0];
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool touchSupported { get; internal set; }
+        public static Touch[] touches { get; internal set; } = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -35,9 +35,10 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-        // Host side: press or release a key (mouse button i is KeyCode.Mouse0 + i); EndFrame clears the one-frame Down/Up state.
-        public static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        public static void EndFrame() { down.Clear(); up.Clear(); }
+        // Host side through Player: press or release a key (mouse button i is KeyCode.Mouse0 + i); EndFrame clears the one-frame Down/Up state.
+        internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
+        internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void Reset() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; touchSupported = false; touches = new Touch[0]; }
     }
 }

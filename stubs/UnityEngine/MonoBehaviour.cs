@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's MonoBehaviour and its yield instructions: started coroutines and pending Invokes kept per script.
+// Stand-in for the Unity engine's MonoBehaviour and its yield instructions: a script's life state, its coroutines and Invokes.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -6,28 +6,32 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal readonly List<Invocation> invocations = new List<Invocation>();
+        // born: attached and its object built; awoken: Awake sent; isOn: OnEnable sent and no OnDisable since; started: Start sent.
+        internal bool born, awoken, isOn, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        // Sends Awake, OnEnable or OnDisable as the object's active state and 'enabled' now call for; an inactive object's coroutines stop.
+        internal void Refresh()
         {
-            var c = new Coroutine(this, routine);
-            coroutines.Add(c);
-            return c;
+            if (!born || destroyed || gameObject.asset) return;
+            if (!gameObject.activeInHierarchy) Player.Stop(this, false);
+            if (!awoken)
+            {
+                if (!gameObject.activeInHierarchy) return;
+                awoken = true;
+                Player.Send(this, "Awake");
+            }
+            bool on = enabled && gameObject.activeInHierarchy && !destroyed;
+            if (on == isOn) return;
+            isOn = on;
+            Player.Send(this, on ? "OnEnable" : "OnDisable");
         }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
-        public void Invoke(string methodName, float time) { invocations.Add(new Invocation(methodName, Time.time + time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { invocations.Add(new Invocation(methodName, Time.time + time, repeatRate)); }
-        public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.methodName == methodName); }
-
-        internal sealed class Invocation
-        {
-            public readonly string methodName;
-            public float dueTime;
-            public readonly float repeatRate;
-            public Invocation(string methodName, float dueTime, float repeatRate) { this.methodName = methodName; this.dueTime = dueTime; this.repeatRate = repeatRate; }
-        }
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.invokes.Add(new Player.Invocation { owner = this, method = methodName, due = Time.now + time, repeat = repeatRate }); }
+        public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
     }
 
     public class YieldInstruction { }
@@ -36,7 +40,10 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
+        internal object wait;
+        internal int frame;
+        internal double until;
+        internal bool done, stopped;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
     }
 

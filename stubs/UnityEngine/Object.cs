@@ -10,7 +10,7 @@ namespace UnityEngine
         string objectName;
         internal bool destroyed;
         internal bool dontDestroyOnLoad;
-        internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 
         public string name
         {
@@ -38,11 +38,11 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
         {
-            if (Alive(obj)) pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+            if (Alive(obj)) pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
         }
 
         // Destroys at once what is due by 'now'; the frame loop calls it at the end of each frame.
-        internal static void DestroyDue(float now)
+        internal static void DestroyDue(double now)
         {
             var due = pendingDestroy.Where(p => p.Value <= now).ToList();
             pendingDestroy.RemoveAll(p => p.Value <= now);
@@ -66,14 +66,21 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true; else if (target != null) target.dontDestroyOnLoad = true;
         }
 
+        // The clone is placed, then its scripts get Awake and OnEnable before Instantiate returns.
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var clone = Cloner.Clone(original, null);
             var t = clone is GameObject ? ((GameObject)clone).transform : clone is Component ? ((Component)clone).transform : null;
-            if (t != null) { t.position = position; t.rotation = rotation; }
+            if (t != null) { t.position = position; t.rotation = rotation; t.gameObject.Birth(); }
             return clone;
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            var clone = Cloner.Clone(original, null);
+            var go = clone is GameObject ? (GameObject)clone : clone is Component ? ((Component)clone).gameObject : null;
+            if (go != null) go.Birth();
+            return (T)clone;
+        }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static Object[] FindObjectsOfType(Type type)

@@ -74,13 +74,16 @@ namespace UnityEngine
 
     public static class Physics
     {
+        // Unity's default raycast skips the "Ignore Raycast" layer.
+        const int IgnoreRaycastLayer = 2;
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
             float best = float.PositiveInfinity;
             foreach (var go in GameObject.all)
             {
-                if (!go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy || go.layer == IgnoreRaycastLayer) continue;
                 foreach (var c in go.components)
                 {
                     var col = c as Collider;

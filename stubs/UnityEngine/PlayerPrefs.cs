@@ -39,6 +39,7 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
+        internal static void Reset() { prefs = null; loadedFrom = null; }
         internal static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine's Screen and SystemInfo: a screen size the host sets and a device identifier.
+// Stand-in for the Unity engine's Screen and SystemInfo: a screen size the host sets through Player and a device identifier.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width { get; internal set; } = 1080;
+        public static int height { get; internal set; } = 1920;
         public static int sleepTimeout { get; set; }
     }
 

@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine's Transform: the parent/children hierarchy and local and world placement.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentValue;
@@ -16,17 +17,22 @@ namespace UnityEngine
         internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
+        // Moving under a parent of another active state sends the scripts' Awake/OnEnable or OnDisable.
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            var pos = position; var rot = rotation; var scale = lossyScale;
+            var pos = position; var rot = rotation; var scale = lossyScale; var wasActive = gameObject.activeInHierarchy;
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = p;
             if (p != null) p.children.Add(this);
-            if (!worldPositionStays) return;
-            position = pos; rotation = rot;
-            var ps = p == null ? Vector3.one : p.lossyScale;
-            localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            if (worldPositionStays)
+            {
+                position = pos; rotation = rot;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (gameObject.activeInHierarchy != wasActive) gameObject.RefreshTree();
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }

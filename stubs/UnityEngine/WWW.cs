@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's WWW, AssetBundle and Caching: a real HTTP GET in the background; bundles hold no assets.
+// Stand-in for the Unity engine's WWW, AssetBundle and Caching: a real HTTP GET in the background to the hosts GAME_HOSTS points at this machine; bundles hold no assets.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -10,17 +10,18 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        readonly Task request;
         int done;
         byte[] body = new byte[0];
         string errorText;
 
         public WWW(string url)
         {
-            Task.Run(async () =>
+            request = Task.Run(async () =>
             {
                 try
                 {
-                    using (var response = await client.GetAsync(url))
+                    using (var response = await client.GetAsync(Route(url)))
                     {
                         body = await response.Content.ReadAsByteArrayAsync();
                         if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -30,6 +31,25 @@ namespace UnityEngine
                 finally { Volatile.Write(ref done, 1); }
             });
         }
+
+        // GAME_HOSTS="magic.example=127.0.0.1:8081,..." points a host the code names at an address (over http when it is this machine);
+        // any other host but this machine fails, as nothing goes out.
+        static Uri Route(string url)
+        {
+            var uri = new Uri(url);
+            foreach (var entry in (Environment.GetEnvironmentVariable("GAME_HOSTS") ?? "").Split(','))
+            {
+                var pair = entry.Split('=');
+                if (pair.Length != 2 || !string.Equals(pair[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase)) continue;
+                var to = new Uri("http://" + pair[1].Trim());
+                return new UriBuilder(uri) { Scheme = to.IsLoopback ? "http" : uri.Scheme, Host = to.Host, Port = to.Port }.Uri;
+            }
+            if (uri.IsLoopback && !uri.IsFile) return uri;
+            throw new HttpRequestException("Cannot resolve destination host: " + uri.Host);
+        }
+
+        // A coroutine that yields the request resumes once it is done; the frame waits for it.
+        internal void Wait() { try { request.Wait(); } catch (AggregateException) { } }
 
         public bool isDone { get { return Volatile.Read(ref done) == 1; } }
         public string error { get { return isDone ? errorText : null; } }
