@@ -36,14 +36,13 @@ public class ExplosionEffect : MonoBehaviour {
         // Tracks the farthest neighbour. Its squared distance scales the push, so the farthest
         // neighbour gets zero push and nearer ones are pushed harder.
         Vector3 maxDistance = Vector3.zero;
+        targetPositions.Clear();
         for (int i = 0; i < symbols.Count; i++) {
             if ((symbols[i].transform.position - currentSymbol.transform.position).sqrMagnitude > maxDistance.sqrMagnitude) {
                 maxDistance = symbols[i].transform.position - currentSymbol.transform.position;
             }
 
-            // Saves the original targets for restoring later. The list is never cleared, so a
-            // second explosion on this component appends after the old entries, and the restore
-            // loop then reads stale values.
+            // Saves the original targets for restoring later, in the order of symbols.
             targetPositions.Add(symbols[i].targetPosition);
         }
 
