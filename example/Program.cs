@@ -63,6 +63,7 @@ static class Program
 			if (!Player.Click(Find(rest))) throw new Exception(rest + " has no active Button");
 			Player.Run(1);
 			break;
+		case "show": Show(rest); Player.Run(1); break;
 		case "prefs": Prefs(); break;
 		case "popups": Popups(); break;
 		case "texts": Texts(Find(rest).transform, ""); break;
@@ -88,6 +89,19 @@ static class Program
 		var found = Player.Find(nameOrPath);
 		if (found == null) throw new Exception("no object " + nameOrPath);
 		return found;
+	}
+
+	// Opens a legacy sprite window, popup or small popup by its type name through UIManager, as the
+	// code that calls UIManager does.
+	static void Show(string type)
+	{
+		UIManager.WindowType window;
+		UIManager.PopupType popup;
+		UIManager.SmallPopupType small;
+		if (Enum.TryParse(type, out popup)) UIManager.Instance.ShowPopup(popup);
+		else if (Enum.TryParse(type, out window)) UIManager.Instance.ShowWindow(window);
+		else if (Enum.TryParse(type, out small)) UIManager.Instance.ShowSmallPopup(small);
+		else throw new Exception("no window, popup or small popup type " + type);
 	}
 
 	static void Prefs()

@@ -8,8 +8,7 @@ public class BoostInfo
     public enum BoostType {
         Selective,
         Random,
-        RandomChange,
-        Spell
+        RandomChange
     }
     public string description = string.Empty;
     public string name = string.Empty;

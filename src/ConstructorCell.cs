@@ -31,7 +31,7 @@ public class ConstructorCell : Symbol
 
 	public Color startColor;
 
-	protected void FixedUpdate()
+	protected void Update()
 	{
 	}
 

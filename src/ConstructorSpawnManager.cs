@@ -19,6 +19,20 @@ public class ConstructorSpawnManager : SpawnManager
 		SpawnManager.Instance = this;
 	}
 
+	/// <summary>
+	/// In the editor an empty cell (-2) holds a piece too, so that the tools can paint it.
+	/// </summary>
+	public override Symbol Spawn(int index)
+	{
+		if (index != -2)
+		{
+			return base.Spawn(index);
+		}
+		Symbol symbol = base.Spawn(-1);
+		symbol.id = -2;
+		return symbol;
+	}
+
 	public int getRandomSymbolIndex()
 	{
 		return Random.Range(1, spawnSymbolLength + 1);

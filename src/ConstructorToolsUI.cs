@@ -34,6 +34,7 @@ public class ConstructorToolsUI : MonoBehaviour
 
     private Rect generalRect;
 
+    [SerializeField]
     private LevelSetup levelSetup;
 
     public float depth = 9f;

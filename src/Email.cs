@@ -28,7 +28,7 @@ public class Email : MonoBehaviour
         {
             File.Delete(path);
         }
-        Application.CaptureScreenshot(Application.persistentDataPath + "\\screen.png");
+        Application.CaptureScreenshot(path);
         
         MailMessage mail = new MailMessage();
 
@@ -40,9 +40,19 @@ public class Email : MonoBehaviour
         SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
       
         smtpServer.Port = 587;
+        // The setting GAME_HOSTS ("smtp.gmail.com=127.0.0.1:2525,...") may point the host at another address.
+        foreach (string host in (System.Environment.GetEnvironmentVariable("GAME_HOSTS") ?? "").Split(','))
+        {
+            string[] address = host.Trim().Split('=', ':');
+            if (address.Length == 3 && address[0] == smtpServer.Host)
+            {
+                smtpServer.Host = address[1];
+                smtpServer.Port = int.Parse(address[2]);
+            }
+        }
         smtpServer.Credentials = new NetworkCredential("map.sender@mail.example", "SMTP_PASSWORD") as ICredentialsByHost;
         smtpServer.EnableSsl = true;
-        string attachmentPath = "" + Application.persistentDataPath + "\\screen.png";
+        string attachmentPath = path;
 
         // The capture is written asynchronously, so attaching before the file exists would fail;
         // this yields one frame at a time until it appears.

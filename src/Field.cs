@@ -962,14 +962,80 @@ public class Field : MonoBehaviour {
 		yield return StartCoroutine(HandleMatchEvent(matchList));
 	}
 
+	/// <summary>
+	/// The boost's figure laid on a random gem goes off as the selective boost's does on the chosen
+	/// one.
+	/// </summary>
 	public IEnumerator ActivateRandomBoost(BoostInfo boost)
 	{
-		yield break;
+		List<Symbol> symbols = getFreeColoursInRandomOrder();
+		if (symbols.Count == 0)
+			yield break;
+		GameManager.Instance.locked = true;
+		yield return StartCoroutine(ActivateSelectiveBoost(boost, symbols[0]));
 	}
 
+	/// <summary>
+	/// A random gem, with the gems of the boost's figure around it, takes another colour the level
+	/// lets fall; where a gem and a colour would line the gem up with its neighbours, those are
+	/// taken. The lines then go off as after a swap.
+	/// </summary>
 	public IEnumerator ActivateRandomChangeBoost(BoostInfo boost)
 	{
-		yield break;
+		List<Symbol> symbols = getFreeColoursInRandomOrder();
+		List<int> colours = new List<int>();
+		for (int colour = Symbol.GreenID; colour <= Symbol.RedID; colour++) {
+			if (!GameManager.Instance.isForbiddelSymbolIndex(colour - 1))
+				colours.Insert(Random.Range(0, colours.Count + 1), colour);
+		}
+		Symbol changed = null;
+		int newColour = 0;
+		bool lined = false;
+		for (int i = 0; i < symbols.Count && !lined; i++) {
+			Symbol symbol = symbols[i];
+			int own = symbol.id;
+			foreach (int colour in colours) {
+				if (colour == own)
+					continue;
+				symbol.id = colour;
+				lined = HasLineAt(symbol.matrixPositionX, symbol.matrixPositionY);
+				symbol.id = own;
+				if (changed == null || lined) {
+					changed = symbol;
+					newColour = colour;
+				}
+				if (lined)
+					break;
+			}
+		}
+		if (changed == null)
+			yield break;
+		GameManager.Instance.locked = true;
+		_upgradedSymbols.Clear();
+		_brilliantColours.Clear();
+		foreach (Vector2 offset in boost.boostFigure) {
+			Symbol symbol = GetSymbol(changed.matrixPositionX + (int)offset.x, changed.matrixPositionY + (int)offset.y);
+			if (IsColour(symbol) && symbol.lockLevel == 0)
+				symbol.Init(newColour, symbol.level);
+		}
+		List<MatchInfo> matchList = GetMatches(true);
+		matchList.AddRange(GetUniqueMatches());
+		yield return StartCoroutine(HandleMatchEvent(matchList));
+	}
+
+	/// <summary>
+	/// The colour gems free of locks, shuffled.
+	/// </summary>
+	List<Symbol> getFreeColoursInRandomOrder()
+	{
+		List<Symbol> symbols = new List<Symbol>();
+		foreach (Symbol[] column in fieldMatrix) {
+			foreach (Symbol symbol in column) {
+				if (IsColour(symbol) && symbol.lockLevel == 0)
+					symbols.Insert(Random.Range(0, symbols.Count + 1), symbol);
+			}
+		}
+		return symbols;
 	}
 
 	#endregion

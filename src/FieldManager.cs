@@ -237,7 +237,7 @@ public class FieldManager : MonoBehaviour {
 	/// Returns an empty LevelInfo when "rulesPerLevel" is absent. Its fields keep their defaults
 	/// and forbiddenSymbols is never filled.
 	/// </summary>
-	protected virtual LevelInfo InitGameRulesPerLevel(string levelInfoString){
+	public static LevelInfo InitGameRulesPerLevel(string levelInfoString){
 		var _mapInfo = (Dictionary<string, object>)Json.Deserialize ( levelInfoString );
 		if (!_mapInfo.ContainsKey ("rulesPerLevel")) {
 			return new LevelInfo();

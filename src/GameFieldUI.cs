@@ -948,8 +948,8 @@ public class GameFieldUI : MonoBehaviour {
         if (PlayerInfoIO.boostCountList[index] > 0) {
             if (!GameManager.Instance.locked && !GameManager.Instance.isWaitingForCellToSelect) {
                 GameManager.Instance.ActivateBoost(index + 1, false);
-                // Boost id 6 (index 5) is activated without using up a count.
-                if (index + 1 != 6)
+                // A selective boost is counted by GameManager once its cell is picked.
+                if (BoostManager.Instance.getBoost(index + 1).boostType != BoostInfo.BoostType.Selective)
                     PlayerInfoIO.DecrementBoost(index);
                 RedrawUI();
 

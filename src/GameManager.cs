@@ -431,8 +431,8 @@ public class GameManager : MonoBehaviour
         ApplicationContainer.Instance.UIController.SpellPressed = false;
         ApplicationContainer.Instance.UIController.IsBoostSelected = false;
         // The inventory is zero-based while boost ids start at 1, so boost 3 takes from slot 2.
-        // Boost 6 is already counted in its own branch above.
-        if(boost.boostId != 6)
+        // Boost 6 is already counted in its own branch above; a rune is paid with mana.
+        if(boost.boostId != 6 && !isRune)
             PlayerInfoIO.DecrementBoost(boost.boostId - 1);
         if (isRune)
             sender.SendUsedRune(boost.boostId);

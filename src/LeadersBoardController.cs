@@ -40,18 +40,10 @@ public class LeadersBoardController : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Destroys the previously drawn entries first so a redraw never stacks them, then loads the
-	/// data asynchronously.
+	/// Loads the data asynchronously; Draw then replaces the previously drawn entries.
 	/// </summary>
 	public void InitBoard(Rect _boardRect, FacebookUserLists listName)
 	{
-		for(int index = 0; index < currentPrefubList.Count; index++)
-		{
-			GameObject.Destroy(currentPrefubList[index].gameObject);
-		}
-		
-		currentPrefubList.Clear();
-		
 		boardRect = _boardRect;
 		currentList = listName;
 		
@@ -121,6 +113,15 @@ public class LeadersBoardController : MonoBehaviour
 	
 	void Draw()
 	{
+		// Destroys the previously drawn entries first so a redraw never stacks them, even when two
+		// loads overlap.
+		for(int index = 0; index < currentPrefubList.Count; index++)
+		{
+			GameObject.Destroy(currentPrefubList[index].gameObject);
+		}
+		
+		currentPrefubList.Clear();
+		
 		// At most 20 entries are shown, which is ten rows of two.
 		int maxLenth = Mathf.Clamp(selectedList.Count,0,20);
 		

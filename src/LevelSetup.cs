@@ -417,6 +417,7 @@ public class LevelSetup: Window
     /// </summary>
     public void Show()
     {
+        gameObject.SetActive(true);
         HideOffsetX = 0.0f;
         ReDrawBackground();
     }

@@ -981,6 +981,18 @@ public class Library : Window
             currentBoostInfoId = 20;
         }
            );
+
+        // After a tap has chosen the boost, its info card opens over the library.
+        for (int i = 0; i < boosts.Length; i++)
+        {
+            boosts[i].boostInfoButton.button.action += () =>
+            {
+                if (!isDraged)
+                {
+                    UIManager.Instance.ShowSmallPopup(UIManager.SmallPopupType.BoostInfo);
+                }
+            };
+        }
     }
 
     /// <summary>

@@ -39,11 +39,6 @@ public class LifeRequesController : MonoBehaviour
     
     public void InitBoard(Rect _boardRect, FacebookUserLists listName)
     {
-        for (int i = 0; i < currentPrefubList.Count; i++)
-        {
-            Destroy(currentPrefubList[i].gameObject);
-        }
-        currentPrefubList.Clear();
         currentList = listName;
         boardRect = _boardRect;
         StartCoroutine(Init());
@@ -102,6 +97,12 @@ public class LifeRequesController : MonoBehaviour
 
     void Draw()
     {
+        // The rows of an earlier draw go first, so two loads that overlap leave one list.
+        for (int i = 0; i < currentPrefubList.Count; i++)
+        {
+            Destroy(currentPrefubList[i].gameObject);
+        }
+        currentPrefubList.Clear();
         int viewsCount = Mathf.Clamp(selectedList.Count, 0, 20);
         for (int i = 0; i < viewsCount; i++)
         {
@@ -165,7 +166,7 @@ public class LifeRequesController : MonoBehaviour
         currentUser.button = currentUser.transform.GetComponent<SpriteButton>();
         currentUser.AllowOverrideData();
         currentUser.SetEvent(delegate () {
-            FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, currentUser.id, LanguageManager.clientLanguage.AskLifeTitle, LanguageManager.clientLanguage.AskLifeTitle);
+            FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_OG_OBJECT_ID", currentUser.id, LanguageManager.clientLanguage.AskLifeTitle, LanguageManager.clientLanguage.AskLifeTitle);
             currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").GetComponent<Renderer>().material = currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").GetComponent<TextMesh>().font.material;
             currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").localScale = Vector3.one;
         });

@@ -350,7 +350,7 @@ public class NotificationController : MonoBehaviour
                 if (notificationType == FbNotificationInfoKeeper.NotificationType.askFor)
                 {
                     FbHolder.Instance.SendLife(LanguageManager.clientLanguage.SendLifeMessage,
-                                                "YOUR_FACEBOOK_APP_ID",
+                                                "YOUR_OG_OBJECT_ID",
                                                 string.Empty + notesUserID,
                                                 "Life",
                                                 LanguageManager.clientLanguage.SendLifeTitle);

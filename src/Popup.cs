@@ -91,7 +91,7 @@ public class Popup : MonoBehaviour
                                         3.0f,
                                         () =>
                                         {
-                                            gameObject.SetActive(false);
+                                            UIManager.Instance.OpenPrevious(calledFrom, gameObject.name);
                                         });
         }
 
@@ -116,7 +116,7 @@ public class Popup : MonoBehaviour
             buttonClose.InitButton(buttonClose.inactive, buttonClose.hover, buttonClose.locked, buttonClose.active, closeRect, 3,
                                    () =>
                                    {
-                                       gameObject.SetActive(false);
+                                       UIManager.Instance.OpenPrevious(calledFrom, gameObject.name);
                                    });
         }
     }

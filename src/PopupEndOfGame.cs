@@ -281,7 +281,7 @@ public class PopupEndOfGame : Popup {
                     buttonFriendsHeart[i].AllowOverrideData();
 
                     buttonFriendsHeart[i].InitButton(buttonFriendsHeart[i].inactive, buttonFriendsHeart[i].hover, buttonFriendsHeart[i].locked, buttonFriendsHeart[i].active, heartRect, 2, () => {
-                        FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_FACEBOOK_OBJECT_ID", "data", LanguageManager.clientLanguage.AskLifeTitle);
+                        FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_OG_OBJECT_ID", "data", LanguageManager.clientLanguage.AskLifeTitle);
                         });
                 }
                 else {
@@ -289,7 +289,7 @@ public class PopupEndOfGame : Popup {
 
                     buttonFriendsHeart[i].AllowOverrideData();
                     buttonFriendsHeart[i].InitButton(buttonFriendsHeart[i].inactive, buttonFriendsHeart[i].hover, buttonFriendsHeart[i].locked, buttonFriendsHeart[i].active, new Rect(), 2, () => {
-                        FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_FACEBOOK_OBJECT_ID", "data", LanguageManager.clientLanguage.AskLifeTitle);
+                        FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_OG_OBJECT_ID", "data", LanguageManager.clientLanguage.AskLifeTitle);
                         });
                 }
             }

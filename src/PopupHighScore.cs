@@ -105,7 +105,7 @@ public class PopupHighScore : Popup
                 backgroundRect.xMin + backgroundRect.width*0.04f, backgroundRect.height * 0.41f,
                 backgroundRect.width*0.92f, backgroundRect.height * 0.54f
                 );
-            leaderBoardOutput.rect = rectLeaderBoard;
+            leaderBoardOutput.InitBoard(rectLeaderBoard, isGlobalLeaderBoard ? LeadersBoardController.FacebookUserLists.LeaderBoardList : LeadersBoardController.FacebookUserLists.Friends);
         }
         if (OrientationController.currentOrientation == OrientationController.Orientations.landscape)
         {

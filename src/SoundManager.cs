@@ -80,11 +80,13 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops the other track. A track that is already playing goes on; a new one starts at full
-	/// volume, as pause and settings turn the volume down.
+	/// Stops the other track. A track that is already playing goes on; either plays at full volume,
+	/// as pause turns the volume down and a restart from pause loads the level again.
 	/// </summary>
 	private void PlaySoundTrack(AudioSource soundTrack)
 	{
+		if (soundTrack != null)
+			soundTrack.volume = 1f;
 		if (soundTrack == _currentSoundTrack)
 			return;
 		if (_currentSoundTrack != null)
@@ -92,7 +94,6 @@ public class SoundManager : MonoBehaviour {
 		_currentSoundTrack = soundTrack;
 		if (soundTrack == null)
 			return;
-		soundTrack.volume = 1f;
 		if (PlayerInfoIO.isMusicEnabled)
 			soundTrack.Play();
 	}

@@ -615,7 +615,7 @@ public class UILevelPanelController : MonoBehaviour
                 {
                     BoostInfo boost = BoostManager.Instance.getBoost(GameManager.Instance.getCurrentRuneID());
 
-                    if (!TutorialManager.Instance.isRunningTutorialScenario && boost.boostType == BoostInfo.BoostType.Spell)
+                    if (!TutorialManager.Instance.isRunningTutorialScenario && boost.boostType == BoostInfo.BoostType.Selective)
                     {
                         if (Singleton<ApplicationContainer>.Instance.UIController.SpellPressed)
                         {

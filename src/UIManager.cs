@@ -173,6 +173,21 @@ public class UIManager : MonoBehaviour {
     {
 
         uiElemetsList = new List<GameObject>();
+        foreach (Window window in GetComponentsInChildren<Window>(true))
+        {
+            uiElemetsList.Add(window.gameObject);
+        }
+        foreach (Popup popup in GetComponentsInChildren<Popup>(true))
+        {
+            uiElemetsList.Add(popup.gameObject);
+        }
+        for (int i = 0; i < uiElemetsList.Count; i++)
+        {
+            if (uiElemetsList[i].name == _current)
+            {
+                uiElemetsList[i].SetActive(false);
+            }
+        }
         if (_calledFrom != string.Empty)
         {
             for (int i = 0; i < uiElemetsList.Count; i++)

@@ -1,4 +1,4 @@
-// Stand-in for the OneSignal push SDK: there is no push service here, so nothing is registered or received.
+// Stand-in for the OneSignal push SDK: there is no push service here; it accepts the game's set-up and registration, and nothing is received.
 using System.Collections.Generic;
 
 public static class OneSignal
@@ -8,7 +8,7 @@ public static class OneSignal
     public delegate void NotificationReceived(string message, Dictionary<string, object> additionalData, bool isActive);
 
     public static void SetLogLevel(LOG_LEVEL logLevel, LOG_LEVEL visualLevel) { }
-    public static void Init(string appId, string googleProjectNumber, NotificationReceived notificationDelegate) { }
+    public static void Init(string appId, string googleProjectNumber, NotificationReceived notificationDelegate) { UnityEngine.Debug.Log("OneSignal: started for " + appId); }
     public static void RegisterForPushNotifications() { }
     public static void EnableVibrate(bool enable) { }
     public static void EnableSound(bool enable) { }

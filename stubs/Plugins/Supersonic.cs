@@ -1,4 +1,4 @@
-// Stand-in for the Supersonic ad SDK: there is no ad service here, so its agent does nothing.
+// Stand-in for the Supersonic ad SDK: there is no ad service here; its agent accepts the game's calls and does nothing.
 public static class Supersonic
 {
     public static class Agent

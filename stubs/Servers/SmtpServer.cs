@@ -200,12 +200,21 @@ public class SmtpServer : IDisposable
         return headers.TryGetValue(name, out string value) ? value : "";
     }
 
-    // The content as its Content-Transfer-Encoding gives it: base64, or the text itself.
+    // The content as its Content-Transfer-Encoding gives it: base64, quoted-printable, or the text itself.
     static byte[] Body(Dictionary<string, string> headers, string content)
     {
-        if (Header(headers, "Content-Transfer-Encoding").ToLowerInvariant() == "base64")
-            return Convert.FromBase64String(content.Replace("\r\n", "").Trim());
-        return Encoding.UTF8.GetBytes(content.TrimEnd('\r', '\n'));
+        string encoding = Header(headers, "Content-Transfer-Encoding").ToLowerInvariant();
+        if (encoding == "base64") return Convert.FromBase64String(content.Replace("\r\n", "").Trim());
+        string text = content.TrimEnd('\r', '\n');
+        if (encoding != "quoted-printable") return Encoding.UTF8.GetBytes(text);
+        var bytes = new List<byte>();
+        text = text.Replace("=\r\n", "");
+        for (int i = 0; i < text.Length; i++)
+        {
+            if (text[i] == '=' && i + 2 < text.Length) { bytes.Add(Convert.ToByte(text.Substring(i + 1, 2), 16)); i += 2; }
+            else bytes.Add((byte)text[i]);
+        }
+        return bytes.ToArray();
     }
 
     public void Dispose()

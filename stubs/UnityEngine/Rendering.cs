@@ -86,7 +86,8 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; } = new Texture2D(0, 0);
-        internal Rect rect { get; private set; }
+        // A blank placeholder is 100 pixels square (one unit), so art sized to a screen rect gets a finite scale.
+        internal Rect rect { get; private set; } = new Rect(0f, 0f, 100f, 100f);
         internal Vector2 pivot = new Vector2(0.5f, 0.5f);
         internal float pixelsPerUnit = 100f;
 

@@ -31,22 +31,6 @@ public class EconomyTests : EngineTest, IDisposable
 		base.Dispose();
 	}
 
-	static UIController UI { get { return ApplicationContainer.Instance.UIController; } }
-
-	static void Boot()
-	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
-		Player.Run(1);
-		for (int i = 0; i < 500 && (UI == null || UI.locationPanel == null || !UI.locationPanel.activeSelf); i++) Player.Run(1);
-	}
-
-	void Restart()
-	{
-		Player.Reset();
-		Player.DataPath = dataPath;
-		Boot();
-	}
-
 	static string Text(GameObject panel, string path)
 	{
 		return panel.transform.Find(path).GetComponent<Text>().text;

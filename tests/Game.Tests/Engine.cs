@@ -1,6 +1,10 @@
 // Starts each test on a clean engine stand-in with its own data folder; the tests share the engine's statics, so they run one at a time.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using MagicAcademy.Assets.Content.Scripts.System;
 using UnityEngine;
 using Xunit;
 
@@ -12,14 +16,57 @@ public abstract class EngineTest : IDisposable
 
 	protected EngineTest()
 	{
-		Player.Reset();
+		Quit();
 		Player.DataPath = dataPath;
 		Player.SetScreen(720, 1280);
 	}
 
-	public void Dispose()
+	protected static UIController UI { get { return ApplicationContainer.Instance.UIController; } }
+
+	// Loads the first scene as the host does and runs frames until the location panel shows.
+	protected static void Boot()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
+		Player.Run(1);
+		for (int i = 0; i < 500 && (UI == null || UI.locationPanel == null || !UI.locationPanel.activeSelf); i++) Player.Run(1);
+	}
+
+	// Quits and starts the game again on the same data folder.
+	protected void Restart()
+	{
+		Quit();
+		Player.DataPath = dataPath;
+		Boot();
+	}
+
+	static Dictionary<FieldInfo, object> firstValues;
+
+	// As a process that ends: no object is left, and the game's statics are back to their first values.
+	static void Quit()
 	{
 		Player.Reset();
+		if (firstValues == null)
+		{
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (var type in typeof(ApplicationContainer).Assembly.GetTypes())
+				if (!type.ContainsGenericParameters)
+					foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!field.IsLiteral && !field.IsInitOnly) firstValues[field] = Copy(field.GetValue(null));
+		}
+		else
+			foreach (var pair in firstValues) pair.Key.SetValue(null, Copy(pair.Value));
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array) return ((Array)value).Clone();
+		if ((value is IList || value is IDictionary) && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+		return value;
+	}
+
+	public void Dispose()
+	{
+		Quit();
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 	}
 }

@@ -280,11 +280,11 @@ namespace MagicAcademy.Assets.Content.Scripts.System
 		/// <returns>The index of level loaded.</returns>
 		public int GetIndexOfLoadedLevel()
 		{
-			// Traced values: level 0 gives 0; level 1 gives 0, then 1; level 20 gives 1, then 2;
-			// level 45 gives 2, then 3. Index 0 has no scene name.
+			// Traced values: level 0 gives 0, then 1; level 19 gives 0, then 1; level 20 gives 1,
+			// then 2; level 45 gives 2, then 3.
 			int levelId = PlayerInfoIO.level / 20;
 
-			if (PlayerInfoIO.level - levelId > 0)
+			if (PlayerInfoIO.level - levelId >= 0)
 				levelId++;
 
 			return levelId;

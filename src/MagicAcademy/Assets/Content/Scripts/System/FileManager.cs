@@ -1,8 +1,10 @@
 /*
  * Loads the level configs into SystemConfig.AllLevelConfigs: for each LevelName, the level JSON
- * texts of Resources "Levels/<LevelName>/1", "Levels/<LevelName>/2", ... in that order.
+ * texts of Resources "Levels/<LevelName>/1", "Levels/<LevelName>/2", ... in that order, or the ones the level
+ * editor saved in their place.
  */
 using System;
+using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -26,7 +28,9 @@ namespace MagicAcademy.Assets.Content.Scripts.System
 				TextAsset levelConfig = Resources.Load<TextAsset>(string.Format(LEVEL_CONFIG_PATH, levelName, 1));
 				while (levelConfig != null)
 				{
-					levelConfigs.Add(levelConfig.text);
+					// A level saved by the level editor (ConstructorIO) replaces the shipped one.
+					string savedLevel = Path.Combine(Application.persistentDataPath, levelName.ToString(), levelConfigs.Count + 1 + ".json");
+					levelConfigs.Add(File.Exists(savedLevel) ? File.ReadAllText(savedLevel) : levelConfig.text);
 					levelConfig = Resources.Load<TextAsset>(string.Format(LEVEL_CONFIG_PATH, levelName, levelConfigs.Count + 1));
 				}
 				allLevelConfigs[levelName] = levelConfigs;
