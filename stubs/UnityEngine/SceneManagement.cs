@@ -26,7 +26,8 @@ namespace UnityEngine.SceneManagement
 
         internal static AsyncOperation Load(string sceneName, bool additive)
         {
-            var file = Path.Combine(Resources.Root, "Scenes", sceneName + ".json");
+            string file;
+            if (!AssetBundle.scenes.TryGetValue(sceneName, out file)) file = Path.Combine(Resources.Root, "Scenes", sceneName + ".json");
             if (!File.Exists(file))
             {
                 Debug.LogError(string.Format("Scene '{0}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.", sceneName));
@@ -57,6 +58,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static void Reset() { pending.Clear(); activeSceneName = ""; }
+        internal static void Reset() { pending.Clear(); activeSceneName = ""; AssetBundle.scenes.Clear(); }
     }
 }

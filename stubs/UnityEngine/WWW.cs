@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's WWW, AssetBundle and Caching: a real HTTP GET in the background to the hosts GAME_HOSTS points at this machine; bundles hold no assets.
+// Stand-in for the Unity engine's WWW, AssetBundle and Caching: a real HTTP GET in the background to the hosts GAME_HOSTS points at this machine;
+// a bundle holds scenes in the plain form, {"scenes": {"<name>": <start list>}}, which scene loads find while it is loaded.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -58,7 +59,7 @@ namespace UnityEngine
         public string data { get { return text; } }
         // Images are not decoded: a blank placeholder stands for the downloaded picture.
         public Texture2D texture { get { return new Texture2D(8, 8); } }
-        public AssetBundle assetBundle { get { return isDone && errorText == null ? new AssetBundle() : null; } }
+        public AssetBundle assetBundle { get { return isDone && errorText == null ? new AssetBundle(body) : null; } }
 
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
@@ -66,9 +67,28 @@ namespace UnityEngine
 
     public sealed class AssetBundle : Object
     {
+        internal static readonly System.Collections.Generic.Dictionary<string, string> scenes = new System.Collections.Generic.Dictionary<string, string>();
+        readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+
+        internal AssetBundle(byte[] body)
+        {
+            try
+            {
+                using (var doc = System.Text.Json.JsonDocument.Parse(body))
+                    foreach (var scene in doc.RootElement.GetProperty("scenes").EnumerateObject())
+                    {
+                        var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "bundle-" + Guid.NewGuid().ToString("N") + ".json");
+                        System.IO.File.WriteAllText(file, scene.Value.GetRawText());
+                        scenes[scene.Name] = file;
+                        names.Add(scene.Name);
+                    }
+            }
+            catch (Exception) { }
+        }
+
         public Object[] LoadAllAssets() { return new Object[0]; }
-        public string[] GetAllScenePaths() { return new string[0]; }
-        public void Unload(bool unloadAllLoadedObjects) { }
+        public string[] GetAllScenePaths() { return names.ToArray(); }
+        public void Unload(bool unloadAllLoadedObjects) { foreach (var name in names) scenes.Remove(name); }
     }
 
     public static class Caching

@@ -16,10 +16,7 @@ public class EconomyTests : EngineTest, IDisposable
 
 	public EconomyTests()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		port = FreePort();
 		Environment.SetEnvironmentVariable("GAME_HOSTS", "magic.example=127.0.0.1:" + port + (hosts == null ? "" : "," + hosts));
 	}
 

@@ -39,6 +39,16 @@ public abstract class EngineTest : IDisposable
 		Boot();
 	}
 
+	// A port on this machine that nothing listens on, for a server stand-in that a test starts.
+	protected static int FreePort()
+	{
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	static Dictionary<FieldInfo, object> firstValues;
 
 	// As a process that ends: no object is left, and the game's statics are back to their first values.
