@@ -62,6 +62,7 @@ public class SceneManager : MonoBehaviour
 
         if (_uiManager != null)
         {
+            _uiManager.HideAllPopups();
             if (scene == "GameScene")
             {
                 _uiManager.ShowIngameUI();

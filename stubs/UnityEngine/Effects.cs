@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Animator, AudioSource and ParticleSystem: they keep their state, nothing is animated or heard.
+// Stand-in for the Unity engine's Animator, AudioSource and ParticleSystem: they keep their state, nothing is animated or heard; an Animator's clip events are still sent.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,9 +8,28 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         internal string state;
+        // The events of the clip the object plays, as its animation data holds them.
+        public AnimationEvent[] events = new AnimationEvent[0];
         public void Play(string stateName) { state = stateName; }
-        public void Rebind() { state = null; bools.Clear(); }
+        // The clip starts over: each event calls its function on the object's scripts 'time' seconds of game time later, while the object stays active.
+        public void Rebind()
+        {
+            state = null;
+            bools.Clear();
+            Player.invokes.RemoveAll(i => i.animator == this);
+            foreach (var e in events)
+                foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
+                    if (Player.Message(mb.GetType(), e.functionName) != null)
+                        Player.invokes.Add(new Player.Invocation { owner = mb, method = e.functionName, due = Time.now + e.time, animator = this });
+        }
         public void SetBool(string name, bool value) { bools[name] = value; }
+    }
+
+    [Serializable]
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
     }
 
     public sealed class AudioSource : Behaviour

@@ -24,6 +24,8 @@ namespace UnityEngine
             public string method;
             public double due;
             public float repeat;
+            // Set for an Animator's clip event.
+            public Animator animator;
         }
 
         #region Host
@@ -264,6 +266,7 @@ namespace UnityEngine
             foreach (var i in invokes.ToArray())
             {
                 if (i.owner.destroyed || i.due > Time.now + Epsilon || !invokes.Contains(i)) continue;
+                if (i.animator != null && !i.animator.gameObject.activeInHierarchy) { invokes.Remove(i); continue; }
                 if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
                 if (Message(i.owner.GetType(), i.method) == null) Debug.LogError(string.Format("Trying to Invoke method: {0}.{1} couldn't be called.", i.owner.GetType().Name, i.method));
                 else Send(i.owner, i.method);
