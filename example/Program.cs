@@ -69,6 +69,7 @@ static class Program
 		case "texts": Texts(Find(rest).transform, ""); break;
 		case "board": Board(); break;
 		case "scene": Console.WriteLine(Application.loadedLevelName); break;
+		case "screen": Player.SetScreen(int.Parse(words[0]), int.Parse(words[1])); Player.Run(1); break;
 		default: throw new Exception("unknown command " + verb);
 		}
 	}

@@ -166,7 +166,7 @@ public class LifeRequesController : MonoBehaviour
         currentUser.button = currentUser.transform.GetComponent<SpriteButton>();
         currentUser.AllowOverrideData();
         currentUser.SetEvent(delegate () {
-            FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, currentUser.id, LanguageManager.clientLanguage.AskLifeTitle, LanguageManager.clientLanguage.AskLifeTitle);
+            FbHolder.Instance.AskForLife(LanguageManager.clientLanguage.AskLifeMessage, "YOUR_OG_OBJECT_ID", currentUser.id, LanguageManager.clientLanguage.AskLifeTitle, LanguageManager.clientLanguage.AskLifeTitle);
             currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").GetComponent<Renderer>().material = currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").GetComponent<TextMesh>().font.material;
             currentUserPrefab.transform.FindChild("Notification").transform.FindChild("label").localScale = Vector3.one;
         });

@@ -30,17 +30,25 @@ public class LevelFlowTests : EngineTest
 
 	// Level 6 of the Academy (no tutorial) becomes the given level, saved where the level editor saves
 	// it, and levels 0 to 5 are passed; the game boots, level 6 is picked and played.
-	void PlayLevel6(string level)
+	void PlayLevel6(string level, int lives = 5, int coins = 500)
 	{
 		Directory.CreateDirectory(Path.Combine(dataPath, "Location_Academy"));
 		File.WriteAllText(Path.Combine(dataPath, "Location_Academy", "6.json"), level);
 		Boot();
 		for (int i = 0; i <= 5; i++) PlayerInfoIO.SetPassedLevel(i, 3);
 		PlayerInfoIO.level = 5;
+		PlayerInfoIO.lives = lives;
+		PlayerInfoIO.coins = coins;
 		Tap(Player.Find("LevelIcon6"));
 		Click(UI.startLevelPanel, "Play");
 		for (int i = 0; i < 300 && (UI.levelPanel == null || !UI.levelPanel.activeSelf); i++) Player.Run(1);
 		Settle();
+	}
+
+	// Runs frames until the condition holds, for at most 20 s of game time.
+	static void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 1000 && !condition(); i++) Player.Run(1);
 	}
 
 	static void Tap(GameObject target)
@@ -137,7 +145,7 @@ public class LevelFlowTests : EngineTest
 		Assert.Equal(4, PlayerInfoIO.lives);
 
 		Swap(2, 1, 2, 0);
-		Player.RunSeconds(4);
+		Until(() => UI.winLevelPanel != null && UI.winLevelPanel.activeSelf);
 
 		Assert.True(GameManager.Instance.IsLevelWin);
 		Assert.Equal(0, GameManager.Instance.steps);
@@ -176,7 +184,7 @@ public class LevelFlowTests : EngineTest
 		Assert.True(UI.endMovesPanel.activeSelf);
 
 		Click(UI.closePanel, "");
-		Player.RunSeconds(3);
+		Until(() => UI.failureLevelPanel != null && UI.failureLevelPanel.activeSelf);
 		Assert.True(UI.failureLevelPanel.activeSelf);
 		Assert.False(PlayerInfoIO.IsLevelPassed(6));
 		Assert.Equal(4, PlayerInfoIO.lives);
@@ -186,5 +194,43 @@ public class LevelFlowTests : EngineTest
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Assert.Equal(1, GameManager.Instance.steps);
 		Assert.Equal(3, PlayerInfoIO.lives);
+	}
+
+	[Theory]
+	[InlineData("\"red\": 3", "100000, 200000, 300000")]
+	[InlineData("\"red\": 3, \"green\": 50", "1, 2, 3")]
+	public void ALevelIsWonOnlyWithEveryTaskDoneAndTheFirstScoreReached(string tasks, string scores)
+	{
+		PlayLevel6(Level(1, tasks, scores));
+		Swap(2, 1, 2, 0);
+
+		Assert.Equal(0, GameManager.Instance.getAdditionalLevelInfo().getTaskValue(TaskInfo.TaskType.red));
+		Assert.False(GameManager.Instance.IsLevelWin);
+		Assert.True(UI.endMovesPanel.activeSelf);
+		Assert.False(PlayerInfoIO.IsLevelPassed(6));
+	}
+
+	[Fact]
+	public void WithoutCrystalsNoMovesAreBoughtAndWithoutLivesTheRetryOpensTheNoLivesPanel()
+	{
+		PlayLevel6(Level(1, "\"red\": 50", "1, 2, 3"), 1, 50);
+		Swap(2, 1, 2, 0);
+		Click(UI.endMovesPanel, "Buy");
+		Assert.Equal(UIPopupTypes.CrystalStore, UI.OpenUI);
+		Assert.Equal(0, GameManager.Instance.steps);
+		Assert.Equal(50, PlayerInfoIO.coins);
+
+		Click(UI.closePanel, "");
+		Assert.Equal(UIPopupTypes.EndMoves, UI.OpenUI);
+		Click(UI.closePanel, "");
+		Until(() => UI.failureLevelPanel != null && UI.failureLevelPanel.activeSelf);
+		Assert.Equal(0, PlayerInfoIO.lives);
+
+		Click(UI.failureLevelPanel, "Retry");
+		Player.RunSeconds(3);
+		Assert.True(UI.noLivePanel.activeSelf);
+		Assert.Equal(UIPopupTypes.NoLive, UI.OpenUI);
+		Assert.Equal(0, PlayerInfoIO.lives);
+		Assert.Equal(0, GameManager.Instance.steps);
 	}
 }

@@ -82,6 +82,9 @@ public class SocialTests : EngineTest
 		Accept("Anna");
 		Assert.Equal(4, PlayerInfoIO.lives);
 		Assert.Equal(new[] { "Your friend\nBoris Petrov asks for a life" }, Inbox());
+		Accept("Boris");
+		Assert.Contains(LocalFacebook.Requests, r => r.fromId == LocalFacebook.UserId && r.toId == "102" && r.actionType == "send");
+		Assert.Empty(Inbox());
 
 		Player.SetScreen(1280, 720);
 		Player.Run(1);

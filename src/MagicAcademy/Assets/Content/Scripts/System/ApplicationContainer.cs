@@ -296,11 +296,10 @@ namespace MagicAcademy.Assets.Content.Scripts.System
 		/// <returns>The index of level icon.</returns>
 		public int GetIndexOfLevelIcon()
 		{
-			// Divides GameInfoKeeper.LevelId but tests PlayerInfoIO.level. For example, LevelId 45
-			// with a saved level of 10 gives 2, and since 10 − 2 > 0 the result is 3.
+			// The location of GameInfoKeeper.LevelId, from 1: levels 1 to 20 give 1, 21 to 40 give 2.
 			int levelId = GameInfoKeeper.LevelId / 20;
 			
-			if (PlayerInfoIO.level - levelId > 0)
+			if (GameInfoKeeper.LevelId - levelId * 20 > 0)
 				levelId++;
 			
 			return levelId;
