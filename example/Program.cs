@@ -59,6 +59,7 @@ static class Program
 			Player.Press(key); Player.Run(1);
 			Player.Release(key); Player.Run(1);
 			break;
+		case "type": Player.TypeText(rest.Replace("\\b", "\b")); Player.Run(1); break;
 		case "click":
 			if (!Player.Click(Find(rest))) throw new Exception(rest + " has no active Button");
 			Player.Run(1);
@@ -69,6 +70,9 @@ static class Program
 		case "texts": Texts(Find(rest).transform, ""); break;
 		case "board": Board(); break;
 		case "scene": Console.WriteLine(Application.loadedLevelName); break;
+		case "where": Where(rest); break;
+		case "load": Application.LoadLevel(rest); Player.Run(1); break;
+		case "gui": foreach (var control in Player.GUIControls) Console.WriteLine(control); break;
 		case "screen": Player.SetScreen(int.Parse(words[0]), int.Parse(words[1])); Player.Run(1); break;
 		default: throw new Exception("unknown command " + verb);
 		}
@@ -136,6 +140,19 @@ static class Program
 		foreach (Transform child in t) Texts(child, indent + "  ");
 	}
 
+	// The screen point of each live object whose text contains the words, for a tap there.
+	static void Where(string words)
+	{
+		foreach (var c in Object.FindObjectsOfType(typeof(Text)).Concat(Object.FindObjectsOfType(typeof(TextMesh))))
+		{
+			var go = ((Component)c).gameObject;
+			string shown = c is Text ? ((Text)c).text : ((TextMesh)c).text;
+			if (!go.activeInHierarchy || shown == null || !shown.Contains(words)) continue;
+			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
+			Console.WriteLine(string.Format("{0} {1}: {2}", (int)point.x, (int)point.y, shown.Replace("\n", " ")));
+		}
+	}
+
 	static void Board()
 	{
 		var fm = Object.FindObjectOfType(typeof(FieldManager)) as FieldManager;
@@ -145,14 +162,21 @@ static class Program
 		for (int row = 0; row < rows; row++)
 		{
 			var sb = new StringBuilder();
-			foreach (var column in matrix)
+			for (int x = 0; x < matrix.Count; x++)
 			{
-				var s = row < column.Length ? column[row] : null;
-				sb.Append(s == null ? "  ." : string.Format("{0,3}", s.id) + (s.lockLevel > 0 ? "#" : ""));
+				var s = row < matrix[x].Length ? matrix[x][row] : null;
+				sb.Append(s == null ? "  ." : string.Format("{0,3}", s.id) + (s.lockLevel > 0 ? "#" : "") + (Away(s, fm._gameField.backgroundMatrix[x][row]) ? "*" : ""));
 			}
 			Console.WriteLine(sb.ToString());
 		}
 		if (GameManager.Instance != null)
 			Console.WriteLine("score " + GameManager.Instance.scoresCurrent + " steps " + GameManager.Instance.steps);
+	}
+
+	// A gem off its cell: falling, dragged, or nudged by the hint.
+	static bool Away(Symbol gem, BackgroundCell cell)
+	{
+		Vector3 offset = gem.transform.position - cell.transform.position;
+		return Mathf.Abs(offset.x) + Mathf.Abs(offset.y) > 0.1f;
 	}
 }

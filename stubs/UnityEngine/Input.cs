@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: mouse, key and touch state that the host sets through Player.
+// Stand-in for the Unity engine's Input: mouse, key and touch state, and the characters typed this frame, that the host sets through Player.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,10 +35,13 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-        // Host side through Player: press or release a key (mouse button i is KeyCode.Mouse0 + i); EndFrame clears the one-frame Down/Up state.
+        // The characters typed this frame, '\b' for a backspace; the GUI's focused TextField takes them.
+        internal static string typed = "";
+
+        // Host side through Player: press or release a key (mouse button i is KeyCode.Mouse0 + i); EndFrame clears the one-frame Down/Up state and typed characters.
         internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); typed = ""; }
         internal static void Reset() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; touchSupported = false; touches = new Touch[0]; }
     }
 }

@@ -37,6 +37,9 @@ namespace UnityEngine
         // A mouse button is KeyCode.Mouse0; a key pressed or released is Down or Up for the next frame.
         public static void Press(KeyCode key) { Input.Press(key); }
         public static void Release(KeyCode key) { Input.Release(key); }
+        // Characters typed for the next frame ('\b' is a backspace); the controls drawn in the last OnGUI pass, one line each.
+        public static void TypeText(string text) { Input.typed += text; }
+        public static string[] GUIControls { get { return GUI.drawn.ToArray(); } }
 
         // One frame: scene loads, Starts, FixedUpdate, mouse messages, Update, coroutines, Invokes, LateUpdate, OnPreRender, OnGUI, destroys.
         public static void Frame(float deltaTime = 0.02f)
@@ -60,6 +63,7 @@ namespace UnityEngine
             RunInvokes();
             Broadcast("LateUpdate");
             foreach (var mb in Scripts()) { var cam = mb.GetComponent<Camera>(); if (cam != null && cam.enabled) Send(mb, "OnPreRender"); }
+            GUI.BeginPass();
             Broadcast("OnGUI");
             Object.DestroyDue(Time.now + Epsilon);
             Input.EndFrame();
@@ -68,7 +72,7 @@ namespace UnityEngine
         public static void Run(int frames, float deltaTime = 0.02f) { for (int i = 0; i < frames; i++) Frame(deltaTime); }
         public static void RunSeconds(float seconds, float deltaTime = 0.02f) { for (double t = 0; t + Epsilon < seconds; t += deltaTime) Frame(deltaTime); }
 
-        // Destroys every object without messages and clears the engine's state: scenes, loaded prefabs, time, input, screen, PlayerPrefs in memory.
+        // Destroys every object without messages and clears the engine's state: scenes, loaded prefabs, time, input, GUI, screen, PlayerPrefs in memory.
         public static void Reset()
         {
             foreach (var go in GameObject.all) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
@@ -79,6 +83,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.prefabs.Clear();
             Input.Reset();
+            GUI.Reset();
             PlayerPrefs.Reset();
             Time.now = fixedTime = 0;
             Time.deltaTime = Time.fixedDeltaTime = 0.02f;
