@@ -42,6 +42,8 @@ public class SmtpServer : IDisposable
         using (var root = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
         {
             root.Open(OpenFlags.ReadWrite);
+            // One left trusted by a server that was killed would make the chain of this one fail.
+            root.RemoveRange(root.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=127.0.0.1", false));
             root.Add(X509CertificateLoader.LoadCertificate(certificate.RawData));
         }
     }
