@@ -4,9 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
 
-public class AnalyticsServer : IDisposable
+public class AnalyticsServer : HttpStandIn
 {
     public struct Event
     {
@@ -15,15 +14,12 @@ public class AnalyticsServer : IDisposable
         public override string ToString() { return name + "=" + value + (value2 == null ? "" : "," + value2); }
     }
 
-    readonly HttpListener listener = new HttpListener();
     readonly List<Event> events = new List<Event>();
 
     public static AnalyticsServer Start(int port)
     {
         var server = new AnalyticsServer();
-        server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.listener.Start();
-        Task.Run(server.Serve);
+        server.Listen(port);
         return server;
     }
 
@@ -33,35 +29,13 @@ public class AnalyticsServer : IDisposable
         get { lock (events) return events.ToArray(); }
     }
 
-    async Task Serve()
+    protected override byte[] Answer(HttpListenerRequest request)
     {
-        while (listener.IsListening)
-        {
-            HttpListenerContext context;
-            try { context = await listener.GetContextAsync(); }
-            catch (Exception) { return; }
-            var query = context.Request.QueryString;
-            string answer = "";
-            if (context.Request.Url.AbsolutePath == "/collect.php")
-            {
-                var e = new Event { deviceId = query["deviceId"], version = query["version"], name = query["paramName"], value = query["paramValue"], value2 = query["param2Value"] };
-                lock (events) events.Add(e);
-                Console.WriteLine("analytics: " + e);
-                answer = "ok";
-            }
-            else
-            {
-                context.Response.StatusCode = 404;
-            }
-            byte[] body = Encoding.UTF8.GetBytes(answer);
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
-        }
-    }
-
-    public void Dispose()
-    {
-        listener.Close();
+        if (request.Url.AbsolutePath != "/collect.php") return null;
+        var query = request.QueryString;
+        var e = new Event { deviceId = query["deviceId"], version = query["version"], name = query["paramName"], value = query["paramValue"], value2 = query["param2Value"] };
+        lock (events) events.Add(e);
+        Console.WriteLine("analytics: " + e);
+        return Encoding.UTF8.GetBytes("ok");
     }
 }

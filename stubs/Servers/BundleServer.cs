@@ -7,21 +7,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
 
-public class BundleServer : IDisposable
+public class BundleServer : HttpStandIn
 {
     const string Folder = "/x3Chicken/Constructor/";
 
-    readonly HttpListener listener = new HttpListener();
     readonly List<string> downloaded = new List<string>();
 
     public static BundleServer Start(int port)
     {
         var server = new BundleServer();
-        server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.listener.Start();
-        Task.Run(server.Serve);
+        server.Listen(port);
         return server;
     }
 
@@ -31,38 +27,21 @@ public class BundleServer : IDisposable
         get { lock (downloaded) return downloaded.ToArray(); }
     }
 
-    async Task Serve()
+    protected override byte[] Answer(HttpListenerRequest request)
     {
-        while (listener.IsListening)
+        string path = request.Url.AbsolutePath;
+        byte[] body = null;
+        if (path == Folder + "lib.dll")
         {
-            HttpListenerContext context;
-            try { context = await listener.GetContextAsync(); }
-            catch (Exception) { return; }
-            string path = context.Request.Url.AbsolutePath;
-            byte[] body = new byte[0];
-            if (path == Folder + "lib.dll")
-            {
-                body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Assembly-CSharp.dll"));
-            }
-            else if (path == Folder + "release_constructor.unity3d")
-            {
-                string scene = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes", "Constructor.json"));
-                body = Encoding.UTF8.GetBytes("{\"scenes\": {\"Release_Constructor\": " + scene + "}}");
-            }
-            else
-            {
-                context.Response.StatusCode = 404;
-            }
-            if (context.Response.StatusCode != 404)
-                lock (downloaded) downloaded.Add(path);
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Assembly-CSharp.dll"));
         }
-    }
-
-    public void Dispose()
-    {
-        listener.Close();
+        else if (path == Folder + "release_constructor.unity3d")
+        {
+            string scene = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes", "Constructor.json"));
+            body = Encoding.UTF8.GetBytes("{\"scenes\": {\"Release_Constructor\": " + scene + "}}");
+        }
+        if (body != null)
+            lock (downloaded) downloaded.Add(path);
+        return body;
     }
 }

@@ -4,9 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
 
-public class ReceiptServer : IDisposable
+public class ReceiptServer : HttpStandIn
 {
     public struct Check
     {
@@ -14,15 +13,12 @@ public class ReceiptServer : IDisposable
         public bool paid;
     }
 
-    readonly HttpListener listener = new HttpListener();
     readonly List<Check> checks = new List<Check>();
 
     public static ReceiptServer Start(int port)
     {
         var server = new ReceiptServer();
-        server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.listener.Start();
-        Task.Run(server.Serve);
+        server.Listen(port);
         return server;
     }
 
@@ -32,34 +28,12 @@ public class ReceiptServer : IDisposable
         get { lock (checks) return checks.ToArray(); }
     }
 
-    async Task Serve()
+    protected override byte[] Answer(HttpListenerRequest request)
     {
-        while (listener.IsListening)
-        {
-            HttpListenerContext context;
-            try { context = await listener.GetContextAsync(); }
-            catch (Exception) { return; }
-            string answer = null;
-            if (context.Request.Url.AbsolutePath == "/verify.php")
-            {
-                string json = context.Request.QueryString["json"] ?? "";
-                bool paid = context.Request.QueryString["signature"] == IAP.Sign(json);
-                lock (checks) checks.Add(new Check { json = json, paid = paid });
-                answer = paid ? "true" : "false";
-            }
-            else
-            {
-                context.Response.StatusCode = 404;
-            }
-            byte[] body = Encoding.UTF8.GetBytes(answer ?? "");
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
-        }
-    }
-
-    public void Dispose()
-    {
-        listener.Close();
+        if (request.Url.AbsolutePath != "/verify.php") return null;
+        string json = request.QueryString["json"] ?? "";
+        bool paid = request.QueryString["signature"] == IAP.Sign(json);
+        lock (checks) checks.Add(new Check { json = json, paid = paid });
+        return Encoding.UTF8.GetBytes(paid ? "true" : "false");
     }
 }
