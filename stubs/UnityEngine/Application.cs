@@ -20,8 +20,8 @@ namespace UnityEngine
 
         public static void Quit() { quitRequested = true; }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.Load(name, false); }
-        public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.Load(levelName, false); }
-        public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return SceneManagement.SceneManager.Load(levelName, true); }
+        public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.Load(levelName, false, 1); }
+        public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return SceneManagement.SceneManager.Load(levelName, true, 1); }
 
         // Nothing is drawn, so the screenshot is a blank 1x1 image.
         public static void CaptureScreenshot(string filename)

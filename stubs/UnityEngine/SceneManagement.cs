@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.SceneManagement.SceneManager: scene loads that build the scene's start list (Resources/Scenes/<name>.json) on a following frame.
+// Stand-in for the Unity engine's UnityEngine.SceneManagement.SceneManager: scene loads that build the scene's start list (Resources/Scenes/<name>.json) on a following frame (an asynchronous one a frame later).
 using System.Collections.Generic;
 using System.IO;
 
@@ -15,6 +15,7 @@ namespace UnityEngine.SceneManagement
         {
             public string scene, file;
             public bool additive;
+            public int framesLeft;
         }
 
         internal static string activeSceneName = "";
@@ -22,9 +23,10 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene { name = activeSceneName }; }
         public static void LoadScene(string sceneName) { Load(sceneName, false); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Load(sceneName, false); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return Load(sceneName, false, 1); }
 
-        internal static AsyncOperation Load(string sceneName, bool additive)
+        // An asynchronous load (framesLeft 1) is not done on the frame after it is asked for, but on the one after that.
+        internal static AsyncOperation Load(string sceneName, bool additive, int framesLeft = 0)
         {
             string file;
             if (!AssetBundle.scenes.TryGetValue(sceneName, out file)) file = Path.Combine(Resources.Root, "Scenes", sceneName + ".json");
@@ -33,7 +35,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError(string.Format("Scene '{0}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.", sceneName));
                 return null;
             }
-            var load = new SceneLoad { scene = sceneName, file = file, additive = additive };
+            var load = new SceneLoad { scene = sceneName, file = file, additive = additive, framesLeft = framesLeft };
             pending.Add(load);
             return load;
         }
@@ -44,7 +46,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var load in pending.ToArray())
             {
-                if (!load.allowSceneActivation) { load.progress = 0.9f; return; }
+                if (!load.allowSceneActivation || load.framesLeft-- > 0) { load.progress = 0.9f; return; }
                 pending.Remove(load);
                 if (!load.additive)
                 {
