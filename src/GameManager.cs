@@ -163,8 +163,8 @@ public class GameManager : MonoBehaviour
         }
 
         // In a tutorial, waits for the board to unlock and fires the tutorial step only when the
-        // swapped symbol is the one the tutorial points at. A coordinate x of -1 means no tutorial
-        // element is set.
+        // swapped symbol is the one the tutorial points at and its swap made a match. A coordinate
+        // x of -1 means no tutorial element is set.
         if (TutorialManager.Instance != null && TutorialManager.Instance.replaceEvent != null)
         {
             while (locked == true)
@@ -174,7 +174,7 @@ public class GameManager : MonoBehaviour
 
             if (TutorialUsableElementCoords.x != -1)
             {
-                if (symbolMatrixPosition == TutorialUsableElementCoords)
+                if (isMatchesAvailable && symbolMatrixPosition == TutorialUsableElementCoords)
                 {
                     TutorialManager.Instance.ShowMask();
                     TutorialManager.Instance.replaceEvent();
@@ -438,6 +438,11 @@ public class GameManager : MonoBehaviour
             sender.SendUsedRune(boost.boostId);
         else
             sender.SendUsedSpell(boost.boostId);
+        if (TutorialManager.Instance != null && TutorialManager.Instance.selectEvent != null)
+        {
+            TutorialManager.Instance.ShowMask();
+            TutorialManager.Instance.selectEvent();
+        }
     }
 
     /// <summary>

@@ -104,7 +104,10 @@ public class TutorialManager : MonoBehaviour
             NeedWaitTutorial = false;
         }
         // Init must run before RunScenario, because RunScenario only searches scenariosList and
-        // silently does nothing on an empty list.
+        // silently does nothing on an empty list. Both wait for the level UI that the preloader
+        // opens at its end, with the tutorial panel.
+        while (!Preloader.PreloaderAnimationEnd)
+            yield return null;
         Init();
         if(GameInfoKeeper.RunTutorial)
             RunScenario(GameInfoKeeper.LevelId);

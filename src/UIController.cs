@@ -232,6 +232,7 @@ public class UIController : MonoBehaviour
                 break;
             case UIPopupTypes.Level:
                 CreateUIWindowFromPrefab(currentPopUp, ref levelPanel);
+                CreateUIWindowFromPrefab(UIPopupTypes.Tutorial, ref tutorialPanel);
                 levelPanel.GetComponent<UILevelPanelController>().InitPanel();       
                 levelPanel.SetActive(true);
                 _showLevelUI = false;

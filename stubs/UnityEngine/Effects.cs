@@ -23,6 +23,14 @@ namespace UnityEngine
                         Player.invokes.Add(new Player.Invocation { owner = mb, method = e.functionName, due = Time.now + e.time, animator = this });
         }
         public void SetBool(string name, bool value) { bools[name] = value; }
+        internal bool isOn;
+        // Turned on with its object, it plays its clip from the start again, as the engine's Animator does.
+        internal void Refresh()
+        {
+            bool on = gameObject.activeInHierarchy && !gameObject.asset && !destroyed;
+            if (on && !isOn) Rebind();
+            isOn = on;
+        }
     }
 
     [Serializable]

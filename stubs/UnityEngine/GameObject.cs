@@ -78,7 +78,7 @@ namespace UnityEngine
 
         internal void RefreshTree()
         {
-            foreach (var c in components.ToArray()) { var mb = c as MonoBehaviour; if (mb != null) mb.Refresh(); }
+            foreach (var c in components.ToArray()) { var mb = c as MonoBehaviour; if (mb != null) mb.Refresh(); var animator = c as Animator; if (animator != null) animator.Refresh(); }
             foreach (var child in transform.children.ToArray()) child.gameObject.RefreshTree();
         }
 
