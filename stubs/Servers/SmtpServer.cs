@@ -1,5 +1,5 @@
 // Stand-in for the SMTP server the level editor mails its maps through (smtp.gmail.com:587, reached through GAME_HOSTS): takes mail
-// over SMTP with STARTTLS and AUTH LOGIN and keeps each message with its attachments. Its certificate, for 127.0.0.1, is made at start
+// over SMTP with STARTTLS and AUTH LOGIN and keeps each message with its attachments, printing a line for it. Its certificate, for 127.0.0.1, is made at start
 // and trusted by this user while the server runs, so the client's own certificate check passes.
 using System;
 using System.Collections.Generic;
@@ -133,6 +133,7 @@ public class SmtpServer : IDisposable
                             data.Append(line.StartsWith("..") ? line.Substring(1) : line).Append("\r\n");
                         Read(message, data.ToString());
                         lock (messages) messages.Add(message);
+                        Console.WriteLine("mail: \"" + message.subject + "\" from " + message.from + " to " + string.Join(", ", message.to) + ", attached " + string.Join(", ", message.attachments.Keys));
                         message = new Message { user = message.user };
                         reply("250 OK");
                     }
