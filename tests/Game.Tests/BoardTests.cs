@@ -64,13 +64,6 @@ public class BoardTests : EngineTest
 
 	static Vector2 Point(Symbol gem) { return Camera.main.WorldToScreenPoint(gem.targetPosition); }
 
-	static void Tap(GameObject target)
-	{
-		Player.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
-		Player.Press(KeyCode.Mouse0); Player.Run(1);
-		Player.Release(KeyCode.Mouse0); Player.Run(1);
-	}
-
 	static GameManager Game { get { return GameManager.Instance; } }
 
 	static Symbol At(int x, int y) { return Game.fieldManager._gameField.fieldMatrix[x][y]; }

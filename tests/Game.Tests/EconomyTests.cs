@@ -28,17 +28,6 @@ public class EconomyTests : EngineTest, IDisposable
 		base.Dispose();
 	}
 
-	static string Text(GameObject panel, string path)
-	{
-		return panel.transform.Find(path).GetComponent<Text>().text;
-	}
-
-	static void Click(GameObject panel, string path)
-	{
-		Assert.True(Player.Click(panel.transform.Find(path).gameObject));
-		Player.Run(1);
-	}
-
 	// Moves a time TimeManager keeps back by some minutes, as if they had passed.
 	static void Earlier(string key, double minutes)
 	{

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using MagicAcademy.Assets.Content.Scripts.System;
 using UnityEngine;
@@ -29,6 +30,29 @@ public abstract class EngineTest : IDisposable
 		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
 		Player.Run(1);
 		for (int i = 0; i < 500 && (UI == null || UI.locationPanel == null || !UI.locationPanel.activeSelf); i++) Player.Run(1);
+	}
+
+	// A mouse tap on the screen point over an object, as the player taps it.
+	protected static void Tap(GameObject target)
+	{
+		Player.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
+		Player.Press(KeyCode.Mouse0); Player.Run(1);
+		Player.Release(KeyCode.Mouse0); Player.Run(1);
+	}
+
+	// A click on the Button at a path below a panel ("" for the panel itself).
+	protected static void Click(GameObject panel, string path)
+	{
+		Assert.True(Player.Click(path == "" ? panel : panel.transform.Find(path).gameObject), path);
+		Player.Run(1);
+	}
+
+	protected static string Text(GameObject panel, string path) { return panel.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+	// A 7x7 layer of a level's matrixInfo, column by column.
+	protected static string Grid(Func<int, int, int> cell)
+	{
+		return "[" + string.Join(",", Enumerable.Range(0, 7).Select(x => "[" + string.Join(",", Enumerable.Range(0, 7).Select(y => cell(x, y))) + "]")) + "]";
 	}
 
 	// Quits and starts the game again on the same data folder.

@@ -10,11 +10,6 @@ using Xunit;
 
 public class LevelFlowTests : EngineTest
 {
-	static string Grid(Func<int, int, int> cell)
-	{
-		return "[" + string.Join(",", Enumerable.Range(0, 7).Select(x => "[" + string.Join(",", Enumerable.Range(0, 7).Select(y => cell(x, y))) + "]")) + "]";
-	}
-
 	// A 7x7 board of green, yellow and white in diagonal stripes, so no line stands, with reds at (0,0),
 	// (1,0) and (2,1): swapping (2,1) up lines up three reds. Blue and violet fall in, by turns.
 	static string Level(int steps, string tasks, string scores)
@@ -49,19 +44,6 @@ public class LevelFlowTests : EngineTest
 	static void Until(Func<bool> condition)
 	{
 		for (int i = 0; i < 1000 && !condition(); i++) Player.Run(1);
-	}
-
-	static void Tap(GameObject target)
-	{
-		Player.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
-		Player.Press(KeyCode.Mouse0); Player.Run(1);
-		Player.Release(KeyCode.Mouse0); Player.Run(1);
-	}
-
-	static void Click(GameObject panel, string path)
-	{
-		Assert.True(Player.Click(path == "" ? panel : panel.transform.Find(path).gameObject), path);
-		Player.Run(1);
 	}
 
 	static Symbol[][] Board { get { return GameManager.Instance.fieldManager._gameField.fieldMatrix.ToArray(); } }
@@ -108,8 +90,6 @@ public class LevelFlowTests : EngineTest
 				}
 		Assert.Fail("no move on the board");
 	}
-
-	static string Text(GameObject panel, string path) { return panel.transform.Find(path).GetComponent<Text>().text; }
 
 	static bool Shown(GameObject panel, string path) { return panel.transform.Find(path).gameObject.activeSelf; }
 

@@ -8,12 +8,6 @@ using Xunit;
 
 public class LocationTests : EngineTest
 {
-	static void Click(GameObject panel, string path)
-	{
-		Assert.True(Player.Click(panel.transform.Find(path).gameObject), path);
-		Player.Run(1);
-	}
-
 	// Runs frames until the scene is loaded and its location panel shows again.
 	static void Arrive(string scene)
 	{

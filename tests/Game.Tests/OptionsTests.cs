@@ -6,17 +6,6 @@ using Xunit;
 
 public class OptionsTests : EngineTest
 {
-	static void Click(GameObject panel, string path)
-	{
-		Assert.True(Player.Click(path == "" ? panel : panel.transform.Find(path).gameObject), path);
-		Player.Run(1);
-	}
-
-	static string Text(GameObject panel, string path)
-	{
-		return panel.transform.Find(path).GetComponent<Text>().text;
-	}
-
 	// A drag of the mouse from one x to another across the middle of the screen.
 	static void Swipe(float fromX, float toX)
 	{

@@ -3,8 +3,6 @@
 // reached through GAME_HOSTS) and its Google Play achievement.
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Facebook.Unity;
 using GooglePlayGames;
 using MagicAcademy.Assets.Content.Scripts.System;
@@ -16,13 +14,6 @@ public class SocialTests : EngineTest
 	static UIController UI { get { return ApplicationContainer.Instance.UIController; } }
 
 	static T Popup<T>() where T : Popup { return UIManager.Instance.GetComponentsInChildren<T>(true)[0]; }
-
-	static void Boot()
-	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
-		Player.Run(1);
-		for (int i = 0; i < 500 && (UI == null || UI.locationPanel == null || !UI.locationPanel.activeSelf); i++) Player.Run(1);
-	}
 
 	static void SignIn()
 	{
@@ -96,10 +87,7 @@ public class SocialTests : EngineTest
 	[Fact]
 	public void APassedLevelIsReportedToAnalyticsFacebookAndItsAchievement()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		string hosts = Environment.GetEnvironmentVariable("GAME_HOSTS");
 		Environment.SetEnvironmentVariable("GAME_HOSTS", "analytics.example=127.0.0.1:" + port);
 		try

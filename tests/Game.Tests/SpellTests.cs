@@ -9,11 +9,6 @@ using Xunit;
 
 public class SpellTests : EngineTest
 {
-	static string Grid(Func<int, int, int> cell)
-	{
-		return "[" + string.Join(",", Enumerable.Range(0, 7).Select(x => "[" + string.Join(",", Enumerable.Range(0, 7).Select(y => cell(x, y))) + "]")) + "]";
-	}
-
 	// A 7x7 board of three colours in diagonal stripes, so no line stands, with two moves that each
 	// line up three gems of the colour c: (2,0) with (2,1) at the top, (6,5) with (6,6) at the bottom.
 	// Blue and violet fall in, by turns down a column and across, and a blue pair may stand at (1,3)
@@ -54,8 +49,6 @@ public class SpellTests : EngineTest
 		Player.Release(KeyCode.Mouse0); Player.Run(1);
 	}
 
-	static void Tap(GameObject target) { Tap(Camera.main.WorldToScreenPoint(target.transform.position)); }
-
 	static void Settle()
 	{
 		Player.RunSeconds(1.2f);
@@ -77,8 +70,6 @@ public class SpellTests : EngineTest
 	}
 
 	static GameObject Panel(string path) { return UI.levelPanel.transform.Find(path).gameObject; }
-
-	static string Text(GameObject panel, string path) { return panel.transform.Find(path).GetComponent<Text>().text; }
 
 	static void Click(GameObject button)
 	{

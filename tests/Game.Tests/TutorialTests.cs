@@ -15,13 +15,6 @@ public class TutorialTests : EngineTest
 
 	static Symbol Gem(int x, int y) { return GameManager.Instance.fieldManager._gameField.fieldMatrix[x][y]; }
 
-	static void Tap(GameObject target)
-	{
-		Player.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
-		Player.Press(KeyCode.Mouse0); Player.Run(1);
-		Player.Release(KeyCode.Mouse0); Player.Run(1);
-	}
-
 	// Taps the gem at (x2, y2), then the one at (x, y) that moves there, and waits for the board to settle.
 	static void Swap(int x, int y, int x2, int y2)
 	{
@@ -30,12 +23,6 @@ public class TutorialTests : EngineTest
 		Player.RunSeconds(1.5f);
 		for (int i = 0; i < 1000 && GameManager.Instance.locked; i++) Player.Run(1);
 		Player.RunSeconds(1f);
-	}
-
-	static void Click(GameObject panel, string path)
-	{
-		Assert.True(Player.Click(panel.transform.Find(path).gameObject), path);
-		Player.Run(1);
 	}
 
 	// Runs frames until the level's tutorial shows its first stage.

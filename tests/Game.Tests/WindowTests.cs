@@ -18,15 +18,6 @@ public class WindowTests : EngineTest
 		return Camera.main.WorldToScreenPoint(target.transform.position);
 	}
 
-	static void Tap(GameObject target)
-	{
-		Player.MoveMouse(At(target));
-		Player.Press(KeyCode.Mouse0);
-		Player.Run(1);
-		Player.Release(KeyCode.Mouse0);
-		Player.Run(1);
-	}
-
 	static void Tap(string path)
 	{
 		Tap(Find(path));
@@ -62,7 +53,7 @@ public class WindowTests : EngineTest
 		return Find(path).transform.Find("label").GetComponent<TextMesh>().text;
 	}
 
-	static string Text(GameObject root, string path)
+	static string MeshText(GameObject root, string path)
 	{
 		return root.transform.Find(path).GetComponent<TextMesh>().text;
 	}
@@ -241,7 +232,7 @@ public class WindowTests : EngineTest
 		Player.Run(60);
 		var board = Find("PopupHighScore/userBorderPortraitArea/leaderBoardOutput").transform;
 		Assert.Equal(3, board.childCount);
-		Assert.StartsWith("Anna", Text(board.GetChild(0).gameObject, "bg/Notification/label"));
+		Assert.StartsWith("Anna", MeshText(board.GetChild(0).gameObject, "bg/Notification/label"));
 
 		Show(UIManager.PopupType.LifeRequest);
 		Player.Run(60);
@@ -266,18 +257,18 @@ public class WindowTests : EngineTest
 
 		var hud = Player.Find("InGameUI");
 		var fieldHud = Find("IngameUI");
-		Assert.Equal("MOVES : 20", Text(hud, "moves"));
-		Assert.Equal("Moves 20", Text(fieldHud, "textMoves"));
+		Assert.Equal("MOVES : 20", MeshText(hud, "moves"));
+		Assert.Equal("Moves 20", MeshText(fieldHud, "textMoves"));
 
 		var moves = typeof(Field).GetMethod("FindMoves", BindingFlags.Instance | BindingFlags.NonPublic);
 		var move = ((System.Collections.Generic.List<Symbol[]>)moves.Invoke(GameManager.Instance.fieldManager._gameField, new object[] { 1 }))[0];
 		Tap(move[0].gameObject);
 		Tap(move[1].gameObject);
 		Player.RunSeconds(3);
-		Assert.Equal("MOVES : 19", Text(hud, "moves"));
-		Assert.Equal("Moves 19", Text(fieldHud, "textMoves"));
-		Assert.Equal("  Scores : \n " + GameManager.Instance.scoresCurrent, Text(hud, "currentScore"));
-		Assert.Equal("" + GameManager.Instance.scoresCurrent, Text(fieldHud, "textScore"));
+		Assert.Equal("MOVES : 19", MeshText(hud, "moves"));
+		Assert.Equal("Moves 19", MeshText(fieldHud, "textMoves"));
+		Assert.Equal("  Scores : \n " + GameManager.Instance.scoresCurrent, MeshText(hud, "currentScore"));
+		Assert.Equal("" + GameManager.Instance.scoresCurrent, MeshText(fieldHud, "textScore"));
 	}
 
 	[Fact]
